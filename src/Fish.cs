@@ -512,7 +512,7 @@ public class Fish : MonoBehaviour
 
                 if (UserDetails.GetInstance().isTutorialComplete == 0)
                 {
-                    GameManager.GetInstance().DisplayTutorial(GameManager.Tutorial_STATES.BITE_MSG);
+                    GameManager.GetInstance().DisplayTutorial(13);
                 }
 
                 direction = Vector3.zero;

@@ -462,7 +462,7 @@ public class GameManager : MonoBehaviour {
 		if (energyTime >= energyReplenishDuration)
 		{
 			energyTime = 0;
-			UserDetails.GetInstance().AddEnergy();
+			UserDetails.GetInstance().AddEnergy(1);
 		}
 	}
 	/******* ENERGY ******/

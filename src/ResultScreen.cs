@@ -4,6 +4,9 @@ using UnityEngine.UI;
 
 public class ResultScreen : MonoBehaviour {
 	
+	// The badge levels GameManager.CheckForBadgeUnlock switches on.
+	public enum BADGES { BRONZE = 0, SILVER = 1, GOLD = 2 }
+
 	public GameObject selected_avatar;
 	public GameObject effects;
 	public GameObject effects2;
@@ -54,7 +57,7 @@ public class ResultScreen : MonoBehaviour {
 	void Start () 
 	{
 	    if(UserDetails.GetInstance().isTutorialComplete == 0){
-			GameManager.GetInstance ().DisplayTutorial (DialogData.ID.AfterCatching_Fish);
+			GameManager.GetInstance ().DisplayTutorial (16);
 	 	}
 		
 		shotParticlePosX = new float[]{7.7f, 3.4f, 7.2f};

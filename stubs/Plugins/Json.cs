@@ -1,0 +1,124 @@
+// Stand-ins for three JSON assets: SimpleJSON (JSON.Parse, JSONNode), JSONObject and MiniJSON
+// (Json.Serialize), with the members the game calls, parsing for real on System.Text.Json.
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json;
+
+namespace SimpleJSON
+{
+	public class JSONNode
+	{
+		readonly JsonElement element;
+		readonly bool exists;
+		internal JSONNode(JsonElement element, bool exists) { this.element = element; this.exists = exists; }
+
+		public JSONNode this[string key]
+		{
+			get { return exists && element.ValueKind == JsonValueKind.Object && element.TryGetProperty(key, out JsonElement e) ? new JSONNode(e, true) : new JSONNode(default, false); }
+		}
+		public JSONNode this[int index]
+		{
+			get { return exists && element.ValueKind == JsonValueKind.Array && index < element.GetArrayLength() ? new JSONNode(element[index], true) : new JSONNode(default, false); }
+		}
+		public int Count { get { return !exists ? 0 : element.ValueKind == JsonValueKind.Array ? element.GetArrayLength() : element.ValueKind == JsonValueKind.Object ? element.EnumerateObject().Count() : 0; } }
+		public string Value
+		{
+			get
+			{
+				if (!exists) return null;
+				switch (element.ValueKind)
+				{
+					case JsonValueKind.String: return element.GetString();
+					case JsonValueKind.Null: return null;
+					case JsonValueKind.Object:
+					case JsonValueKind.Array: return element.GetRawText();
+					default: return element.GetRawText();
+				}
+			}
+		}
+		public int AsInt { get { double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d); return (int)d; } }
+		public float AsFloat { get { float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f); return f; } }
+		public bool AsBool { get { bool.TryParse(Value, out bool b); return b || AsInt != 0; } }
+		public static implicit operator string(JSONNode node) { return node?.Value; }
+		public override string ToString() { return Value ?? ""; }
+	}
+
+	public static class JSON
+	{
+		public static JSONNode Parse(string text)
+		{
+			using (JsonDocument doc = JsonDocument.Parse(text))
+				return new JSONNode(doc.RootElement.Clone(), true);
+		}
+	}
+}
+
+public class JSONObject
+{
+	public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
+	public Type type;
+	public List<JSONObject> list = new List<JSONObject>();
+	public List<string> keys = new List<string>();
+	public string str;
+	public double n;
+	public bool b;
+
+	public JSONObject(string text) : this(text, true) { }
+	public JSONObject(string text, bool strict)
+	{
+		using (JsonDocument doc = JsonDocument.Parse(text, new JsonDocumentOptions { AllowTrailingCommas = !strict, CommentHandling = strict ? JsonCommentHandling.Disallow : JsonCommentHandling.Skip }))
+			Read(doc.RootElement);
+	}
+	JSONObject(JsonElement e) { Read(e); }
+
+	void Read(JsonElement e)
+	{
+		switch (e.ValueKind)
+		{
+			case JsonValueKind.Object:
+				type = Type.OBJECT;
+				foreach (JsonProperty p in e.EnumerateObject()) { keys.Add(p.Name); list.Add(new JSONObject(p.Value)); }
+				break;
+			case JsonValueKind.Array:
+				type = Type.ARRAY;
+				foreach (JsonElement i in e.EnumerateArray()) list.Add(new JSONObject(i));
+				break;
+			case JsonValueKind.String: type = Type.STRING; str = e.GetString(); break;
+			case JsonValueKind.Number: type = Type.NUMBER; n = e.GetDouble(); break;
+			case JsonValueKind.True:
+			case JsonValueKind.False: type = Type.BOOL; b = e.GetBoolean(); break;
+			default: type = Type.NULL; break;
+		}
+	}
+
+	public int Count { get { return list.Count; } }
+	public JSONObject this[int index] { get { return list[index]; } }
+	public JSONObject GetField(string name) { int i = keys.IndexOf(name); return i < 0 ? null : list[i]; }
+	public bool HasField(string name) { return keys.Contains(name); }
+}
+
+namespace MiniJSON
+{
+	public static class Json
+	{
+		public static string Serialize(object value) { return JsonSerializer.Serialize(value); }
+		public static object Deserialize(string json)
+		{
+			using (JsonDocument doc = JsonDocument.Parse(json)) return Convert(doc.RootElement);
+		}
+		static object Convert(JsonElement e)
+		{
+			switch (e.ValueKind)
+			{
+				case JsonValueKind.Object: return e.EnumerateObject().ToDictionary(p => p.Name, p => Convert(p.Value));
+				case JsonValueKind.Array: return e.EnumerateArray().Select(Convert).ToList();
+				case JsonValueKind.String: return e.GetString();
+				case JsonValueKind.Number: return e.TryGetInt64(out long l) ? (object)l : e.GetDouble();
+				case JsonValueKind.True: return true;
+				case JsonValueKind.False: return false;
+				default: return null;
+			}
+		}
+	}
+}

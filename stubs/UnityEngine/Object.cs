@@ -1,0 +1,358 @@
+// Stand-in for the Unity engine (UnityEngine): objects, the scene graph and components, run by the
+// player loop in PlayerLoop.cs. Nothing is rendered; the scene is blank and makes what the code names.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		internal bool destroyed;
+		string objName;
+		public virtual string name { get { return objName; } set { objName = value; } }
+		public HideFlags hideFlags;
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = (object)a == null || a.destroyed, bn = (object)b == null || b.destroyed;
+			if (an || bn) return an && bn;
+			return ReferenceEquals(a, b);
+		}
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return o != null; }
+		public override bool Equals(object o) { return o is Object other ? this == other : (o == null && destroyed); }
+		public override int GetHashCode() { return base.GetHashCode(); }
+		public override string ToString() { return name + " (" + GetType().Name + ")"; }
+		public int GetInstanceID() { return base.GetHashCode(); }
+
+		public static void Destroy(Object o) { Destroy(o, 0f); }
+		public static void Destroy(Object o, float t)
+		{
+			if ((object)o == null || o.destroyed) return;
+			PlayerLoop.destroyQueue.Add(new KeyValuePair<Object, float>(o, Time.time + t));
+		}
+		public static void DestroyImmediate(Object o) { PlayerLoop.DestroyNow(o); }
+		public static void DontDestroyOnLoad(Object o)
+		{
+			GameObject go = o as GameObject ?? (o as Component)?.gameObject;
+			if (go != null) go.transform.root.gameObject.keep = true;
+		}
+
+		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object copy = Instantiate(original);
+			Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
+			if (t != null) { t.position = position; t.rotation = rotation; }
+			return copy;
+		}
+		public static Object Instantiate(Object original)
+		{
+			if (original is GameObject go) return PlayerLoop.Copy(go, null);
+			if (original is Component c) { GameObject copy = PlayerLoop.Copy(c.gameObject, null); return copy.GetComponent(c.GetType()); }
+			Object o = (Object)original.MemberwiseClone();
+			o.name = original.name + "(Clone)";
+			return o;
+		}
+
+		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			return PlayerLoop.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && c != null).Cast<Object>().ToArray();
+		}
+		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
+	}
+
+	public enum HideFlags { None = 0, HideAndDontSave = 61 }
+
+	public class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool activeSelfFlag = true, keep, asset;
+		public string tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name)
+		{
+			this.name = name;
+			components.Add(new RectTransform { gameObjectRef = this });
+			if (!PlayerLoop.makingAsset) PlayerLoop.objects.Add(this); else asset = true;
+		}
+		public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
+
+		public Transform transform { get { return (Transform)components[0]; } }
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return activeSelfFlag; } }
+		public bool activeInHierarchy { get { return !destroyed && !asset && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public void SetActive(bool value)
+		{
+			if (destroyed || activeSelfFlag == value) return;
+			bool was = activeInHierarchy;
+			activeSelfFlag = value;
+			if (was != activeInHierarchy) PlayerLoop.ActivationChanged(this, value);
+		}
+		public void SetActiveRecursively(bool value) { SetActive(value); foreach (Transform c in transform) c.gameObject.SetActiveRecursively(value); }
+		public bool CompareTag(string t) { return tag == t; }
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type) { return PlayerLoop.Add(this, type, true); }
+
+		internal Component Existing(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
+		public Component GetComponent(Type type)
+		{
+			Component c = Existing(type);
+			if (c == null && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type)) c = AddComponent(type);
+			return c;
+		}
+		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public Component GetComponent(string type) { Type t = PlayerLoop.FindType(type); return t == null ? null : GetComponent(t); }
+		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
+		public Component GetComponentInChildren(Type type)
+		{
+			foreach (GameObject g in Walk(this, false)) { Component c = g.Existing(type); if (c != null) return c; }
+			return GetComponent(type);
+		}
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			return Walk(this, includeInactive).SelectMany(g => g.components).Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
+		}
+		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
+		internal static IEnumerable<GameObject> Walk(GameObject g, bool includeInactive)
+		{
+			if (!includeInactive && !g.activeInHierarchy) yield break;
+			yield return g;
+			foreach (Transform c in g.transform.children.ToArray())
+				foreach (GameObject d in Walk(c.gameObject, includeInactive)) yield return d;
+		}
+
+		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
+		public void SendMessage(string method, object value, SendMessageOptions options)
+		{
+			bool any = false;
+			foreach (Component c in components.ToArray())
+				if (c is MonoBehaviour && !c.destroyed) any |= PlayerLoop.Send(c, method, value);
+			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
+		}
+		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			foreach (GameObject g in Walk(this, false).ToArray()) g.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
+		}
+
+		public static GameObject Find(string name)
+		{
+			string[] parts = name.TrimStart('/').Split('/');
+			GameObject root = PlayerLoop.objects.FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy && (parts.Length == 1 || g.transform.parent == null));
+			if (root == null) root = new GameObject(parts[0]);
+			return parts.Length == 1 ? root : root.transform.Find(string.Join("/", parts.Skip(1))).gameObject;
+		}
+		public static GameObject FindWithTag(string tag) { return PlayerLoop.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
+		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return PlayerLoop.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
+	}
+
+	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+	public class Component : Object
+	{
+		internal GameObject gameObjectRef;
+		internal bool awoken, started, enabledCalled;
+		public GameObject gameObject { get { return gameObjectRef; } }
+		public Transform transform { get { return gameObjectRef.transform; } }
+		public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }
+		public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
+		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return gameObjectRef.GetComponent(type); }
+		public Component GetComponent(string type) { return gameObjectRef.GetComponent(type); }
+		public T GetComponentInChildren<T>() { return gameObjectRef.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
+		public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
+		public bool CompareTag(string t) { return gameObjectRef.tag == t; }
+		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectRef.SendMessage(method, value, options); }
+		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectRef.BroadcastMessage(method, value, options); }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
+	}
+
+	public class Behaviour : Component
+	{
+		bool enabledFlag = true;
+		public bool enabled
+		{
+			get { return enabledFlag; }
+			set
+			{
+				if (enabledFlag == value) return;
+				enabledFlag = value;
+				if (gameObject != null && gameObject.activeInHierarchy && awoken) PlayerLoop.Message(this, value ? "OnEnable" : "OnDisable");
+			}
+		}
+		public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (!gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			Coroutine c = new Coroutine(this, routine);
+			PlayerLoop.coroutines.Add(c);
+			c.Step();
+			return c;
+		}
+		public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)PlayerLoop.Method(GetType(), method)?.Invoke(this, null)); }
+		public Coroutine StartCoroutine(string method, object value) { return StartCoroutine((IEnumerator)PlayerLoop.Method(GetType(), method)?.Invoke(this, new[] { value })); }
+		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this && c.Runs(routine)) c.done = true; }
+		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+		public void StopCoroutine(string method) { foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this && c.method == method) c.done = true; }
+		public void StopAllCoroutines() { foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this) c.done = true; }
+
+		public void Invoke(string method, float time) { PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = method, at = Time.time + time, repeat = -1 }); }
+		public void InvokeRepeating(string method, float time, float repeatRate) { PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = method, at = Time.time + time, repeat = repeatRate }); }
+		public void CancelInvoke() { PlayerLoop.invokes.RemoveAll(i => i.owner == this); }
+		public void CancelInvoke(string method) { PlayerLoop.invokes.RemoveAll(i => i.owner == this && i.method == method); }
+		public bool IsInvoking(string method) { return PlayerLoop.invokes.Any(i => i.owner == this && i.method == method); }
+		public static void print(object message) { Debug.Log(message); }
+		public bool useGUILayout = true;
+	}
+
+	public class Transform : Component, IEnumerable
+	{
+		internal readonly List<Transform> children = new List<Transform>();
+		Transform parentRef;
+		public Vector3 localPosition = Vector3.zero;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+
+		public Transform parent { get { return parentRef; } set { SetParent(value); } }
+		public void SetParent(Transform p) { SetParent(p, true); }
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			Vector3 pos = position;
+			bool was = gameObject.activeInHierarchy;
+			if (parentRef != null) parentRef.children.Remove(this);
+			parentRef = p;
+			if (p != null) p.children.Add(this);
+			if (worldPositionStays) position = pos;
+			if (was != gameObject.activeInHierarchy) PlayerLoop.ActivationChanged(gameObject, !was);
+		}
+		public Transform root { get { return parentRef == null ? this : parentRef.root; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index)
+		{
+			while (children.Count <= index) new GameObject("GameObject").transform.SetParent(this, false);
+			return children[index];
+		}
+		public Transform Find(string path)
+		{
+			Transform t = this;
+			foreach (string part in path.Split('/'))
+			{
+				Transform next = t.children.FirstOrDefault(c => c.name == part && !c.destroyed);
+				if (next == null)
+				{
+					next = new GameObject(part).transform;
+					next.SetParent(t, false);
+				}
+				t = next;
+			}
+			return t;
+		}
+		public Transform FindChild(string path) { return Find(path); }
+		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentRef) if (t == p) return true; return false; }
+		public void SetSiblingIndex(int i) { if (parentRef != null) { parentRef.children.Remove(this); parentRef.children.Insert(Math.Min(i, parentRef.children.Count), this); } }
+		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+		public void SetAsFirstSibling() { SetSiblingIndex(0); }
+		public int GetSiblingIndex() { return parentRef == null ? 0 : parentRef.children.IndexOf(this); }
+		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
+		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+
+		public Vector3 position
+		{
+			get { return parentRef == null ? localPosition : parentRef.TransformPoint(localPosition); }
+			set { localPosition = parentRef == null ? value : parentRef.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation
+		{
+			get { return parentRef == null ? localRotation : parentRef.rotation * localRotation; }
+			set { localRotation = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value; }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 lossyScale { get { return parentRef == null ? localScale : Vector3.Scale(parentRef.lossyScale, localScale); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 s = lossyScale, d = Quaternion.Inverse(rotation) * (p - position);
+			return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
+		}
+		public void Translate(Vector3 v) { Translate(v, Space.Self); }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+		public void Translate(Vector3 v, Space space) { position += space == Space.Self ? rotation * v : v; }
+		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 euler, Space space)
+		{
+			if (space == Space.Self) localRotation = localRotation * Quaternion.Euler(euler);
+			else rotation = Quaternion.Euler(euler) * rotation;
+		}
+		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+		public void LookAt(Transform target) { LookAt(target.position); }
+		public void LookAt(Transform target, Vector3 up) { LookAt(target.position); }
+		public void LookAt(Vector3 target) { Vector3 d = target - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d); }
+	}
+
+	public class RectTransform : Transform
+	{
+		public Vector2 anchoredPosition, sizeDelta = new Vector2(100, 100), anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), offsetMin, offsetMax;
+		public Vector3 anchoredPosition3D { get { return new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z); } set { anchoredPosition = new Vector2(value.x, value.y); } }
+		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+	}
+
+	public enum Space { World = 0, Self = 1 }
+
+	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tip) { } }
+	[AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string text) { } }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
+}
