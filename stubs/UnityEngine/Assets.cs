@@ -139,7 +139,7 @@ namespace UnityEngine
 		public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
 		public static Camera[] allCameras
 		{
-			get { return PlayerLoop.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c.enabled && !c.destroyed).ToArray(); }
+			get { return PlayerLoop.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c.enabled && !c.destroyed).OrderBy(c => c.depth).ToArray(); }
 		}
 		public static int allCamerasCount { get { return allCameras.Length; } }
 		public float aspect { get { return Screen.width * rect.width / (Screen.height * rect.height); } }

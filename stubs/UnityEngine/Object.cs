@@ -150,8 +150,8 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			string[] parts = name.TrimStart('/').Split('/');
-			GameObject root = PlayerLoop.objects.FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy && (parts.Length == 1 || g.transform.parent == null));
-			if (root == null) root = new GameObject(parts[0]);
+			GameObject root = PlayerLoop.objects.FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy && (parts.Length == 1 || g.transform.parent == null))
+				?? PlayerLoop.objects.FirstOrDefault(g => g.name == parts[0] && g.transform.parent == null) ?? new GameObject(parts[0]);
 			return parts.Length == 1 ? root : root.transform.Find(string.Join("/", parts.Skip(1))).gameObject;
 		}
 		public static GameObject FindWithTag(string tag) { return PlayerLoop.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
@@ -172,7 +172,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject gameObjectRef;
-		internal bool awoken, started, enabledCalled;
+		internal bool awoken, started, enabledCalled, filled;
 		public GameObject gameObject { get { return gameObjectRef; } }
 		public Transform transform { get { return gameObjectRef.transform; } }
 		public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }

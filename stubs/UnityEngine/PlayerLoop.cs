@@ -115,7 +115,8 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObjectRef = go;
 			go.components.Add(c);
-			if (deserialise) Serialisation.Fill(c, 0);
+			// The deserialiser's defaults are applied before Awake, to what the host has not set.
+			c.filled = !deserialise;
 			if (go.activeInHierarchy) Wake(c);
 			return c;
 		}
@@ -123,6 +124,7 @@ namespace UnityEngine
 		static void Wake(Component c)
 		{
 			if (c.destroyed) return;
+			if (!c.filled) { c.filled = true; Serialisation.Fill(c, 0); }
 			if (!c.awoken) { c.awoken = true; Message(c, "Awake"); }
 			if (!c.destroyed && c is Behaviour b && b.enabled && c.gameObject.activeInHierarchy && !c.enabledCalled) { c.enabledCalled = true; Message(c, "OnEnable"); }
 		}
@@ -268,7 +270,7 @@ namespace UnityEngine
 			foreach (Component c in original.components.Skip(1))
 			{
 				Component n = (Component)Serialisation.Shallow(c);
-				n.gameObjectRef = copy; n.awoken = n.started = n.enabledCalled = false;
+				n.gameObjectRef = copy; n.awoken = n.started = n.enabledCalled = false; n.filled = true;
 				copy.components.Add(n);
 				map[c] = n;
 			}
@@ -285,7 +287,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized) yield return f;
+					if (!f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.Attributes.HasFlag(FieldAttributes.NotSerialized)) yield return f;
 		}
 
 		static readonly MethodInfo clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
@@ -302,18 +304,20 @@ namespace UnityEngine
 				if (t == typeof(string)) v = "";
 				else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
 				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
-				else if (typeof(Object).IsAssignableFrom(t) && depth < 2 && !f.IsDefined(typeof(HideInInspector)) && !t.IsAbstract) v = Placeholder(t, f.Name, depth);
+				else if (typeof(Object).IsAssignableFrom(t) && depth < 2 && !f.IsDefined(typeof(HideInInspector)) && !t.IsAbstract) v = Placeholder(t, f.Name, depth, c.transform);
 				if (v != null) f.SetValue(c, v);
 			}
 		}
 
-		static object Placeholder(Type t, string name, int depth)
+		/// <summary>A blank object named after the field, under the component's own object.</summary>
+		static object Placeholder(Type t, string name, int depth, Transform owner)
 		{
-			if (t == typeof(GameObject)) return new GameObject(name);
-			if (typeof(Transform).IsAssignableFrom(t)) return new GameObject(name).transform;
-			if (typeof(Component).IsAssignableFrom(t))
+			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
 				GameObject g = new GameObject(name);
+				g.transform.SetParent(owner, false);
+				if (t == typeof(GameObject)) return g;
+				if (typeof(Transform).IsAssignableFrom(t)) return g.transform;
 				if (typeof(MonoBehaviour).IsAssignableFrom(t)) g.activeSelfFlag = false;
 				Component c = PlayerLoop.Add(g, t, false);
 				Fill(c, depth + 1);

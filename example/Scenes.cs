@@ -1,0 +1,187 @@
+// The host's scene builder: the root objects and scripts each scene would hold, the buttons and
+// toggles that scripts collect with GetComponentsInChildren (named as their handlers expect), and the
+// buttons that the scene wires to public methods. Everything else is the engine stand-in's blank
+// scene, which makes the objects the code names.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+	static readonly List<GameObject> roots = new List<GameObject>();
+
+	public static void Build(string scene)
+	{
+		roots.Clear();
+		if (scene == "Location_01") Home(); else Spot();
+		// As in a loaded scene, every object's fields are set before any Awake runs.
+		foreach (GameObject root in roots) root.SetActive(true);
+	}
+
+	/// <summary>A scene root, inactive until the whole scene is built.</summary>
+	static GameObject Root(string name, params Type[] scripts)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		foreach (Type t in scripts) go.AddComponent(t);
+		roots.Add(go);
+		return go;
+	}
+
+	/// <summary>A screen that is a root of its own, hidden until the game shows it.</summary>
+	static Transform Screen(string name, params Type[] scripts)
+	{
+		GameObject go = Root(name, scripts);
+		roots.Remove(go);
+		return go.transform;
+	}
+
+	/// <summary>A child at the path, with the scripts; a screen starts hidden.</summary>
+	static Transform Child(Transform parent, string path, bool active, params Type[] scripts)
+	{
+		Transform t = parent.FindChild(path);
+		t.gameObject.SetActive(active);
+		foreach (Type s in scripts) t.gameObject.AddComponent(s);
+		return t;
+	}
+
+	static void Buttons(Transform parent, params string[] paths)
+	{
+		foreach (string path in paths) parent.FindChild(path).gameObject.AddComponent<Button>();
+	}
+
+	static void Toggles(Transform parent, string group, params string[] paths)
+	{
+		ToggleGroup toggleGroup = group == null ? null : parent.FindChild(group).gameObject.AddComponent<ToggleGroup>();
+		foreach (string path in paths) parent.FindChild(path).gameObject.AddComponent<Toggle>().group = toggleGroup;
+	}
+
+	static void Cameras(string mainName)
+	{
+		GameObject main = Root(mainName, typeof(Camera), typeof(Animation));
+		main.tag = "MainCamera";
+		Root("CharacterCamera", typeof(Camera)).GetComponent<Camera>().depth = 1;
+		Root("ScrollCamera", typeof(Camera)).GetComponent<Camera>().depth = 2;
+		foreach (GameObject root in roots) if (root.GetComponent<Camera>() != null && root != main) root.GetComponent<Camera>().orthographic = true;
+	}
+
+	/// <summary>The objects that live through scene loads; each scene carries them, and the copies
+	/// that arrive with a later scene destroy themselves.</summary>
+	static Transform Managers()
+	{
+		Root("GameManager", typeof(GameManager));
+		Root("ScreenManager", typeof(ScreenManager));
+		Root("SoundHandler", typeof(SoundHandler));
+		Root("SoundManager", typeof(SoundManager));
+		Root("QuestManager", typeof(QuestManager));
+		Root("TournamentManager", typeof(TournamentManager));
+		Root("InAppPurchase", typeof(InAppPurchase));
+		Root("EventSystem", typeof(EventSystem));
+		Transform canvas = Root("Canvas").transform;
+		Server server = Root("Server", typeof(Server)).GetComponent<Server>();
+		server.dailyRewards = Child(canvas, "DailyRewards", false);
+		Button collect = server.dailyRewards.FindChild("Panel/Collect").gameObject.AddComponent<Button>();
+		collect.onClick.AddListener(server.CollectReward);
+		Child(canvas, "Tutorial", true, typeof(Tutorial));
+		Child(canvas, "LoadingPanel", false);
+		Child(canvas, "ScreenShot", false);
+		return canvas;
+	}
+
+	static void Home()
+	{
+		Transform canvas = Managers();
+		Cameras("Main Camera");
+		GameObject cam = GameObject.Find("Main Camera");
+		cam.AddComponent<SimpleMovement>();
+		cam.AddComponent<TouchLogic>();
+		cam.AddComponent<CameraTranslate>();
+
+		Transform homescape = Root("HomeScape").transform;
+		Child(homescape, "scriptObj", true);
+		foreach (string crab in new[] { "Crab_new", "Crab_new 1", "Crab_new 2", "Crab_new 3", "Crab_new 4" }) Child(homescape, crab, false);
+
+		Transform home = Child(canvas, "HomeScapeUI", false, typeof(HomeScapeUI));
+		HomeScapeUI homeUI = home.GetComponent<HomeScapeUI>();
+		homeUI.homescape = homescape;
+		homeUI.promoCodePanel = Child(canvas, "PromoCode", false).gameObject;
+		homeUI.promoCodePanel.transform.FindChild("InputField").gameObject.AddComponent<InputField>();
+		Button promo = homeUI.promoCodePanel.transform.FindChild("PromoCodeEntered").gameObject.AddComponent<Button>();
+		promo.onClick.AddListener(homeUI.PromoCodeEntered);
+		homeUI.promoCodeMessage = Child(canvas, "PromoCodeMessage", false).gameObject;
+		Buttons(home, "ScreenShot", "Promo_code", "Aquarium", "Friends", "GoFishing", "Misc_gifts", "Leaderboard", "Customization",
+			"Utils_inventory", "Settings", "Store", "Stats", "Tournament", "char_selection", "HelpBtn", "MailBox", "Coins", "Energy",
+			"Quest", "rods_btn", "lures_btn", "mount_fishes_btn", "trophies_btn", "antique_lures_btn", "zoom_btn");
+
+		Transform map = Child(canvas, "Map", false, typeof(MapSelection));
+		Buttons(map, "CloseBtn", "LocationDetailsPopup/GoFishing", "LocationDetailsPopup/PopupClose");
+		foreach (string spot in Enum.GetNames(typeof(XMLDetails.LocationNames))) Buttons(map, "BG/BG/" + spot);
+		map.FindChild("LocationDetailsPopup").gameObject.SetActive(false);
+
+		Store(canvas);
+		Settings(canvas);
+
+		Transform leaderboard = Child(canvas, "LeaderboardUI", false, typeof(Leaderboard));
+		Buttons(leaderboard, "CloseBtn");
+		Toggles(leaderboard, "LocationsList/FrndsNGlobalTabs", "LocationsList/FrndsNGlobalTabs/GlobalTab", "LocationsList/FrndsNGlobalTabs/FriendsTab");
+		Toggles(leaderboard, "Stats/SubTabs", "Stats/SubTabs/FishCount", "Stats/SubTabs/TotalWeight", "Stats/SubTabs/BiggestCatch", "Stats/SubTabs/Reputation");
+		List<string> locations = new List<string> { "LocationsList/Locations/Location_-1" };
+		foreach (XMLDetails.LocationNames spot in Enum.GetValues(typeof(XMLDetails.LocationNames))) locations.Add("LocationsList/Locations/Location_" + (int)spot);
+		Toggles(leaderboard, "LocationsList/Locations", locations.ToArray());
+		Toggles(leaderboard, null, "Leaderboard_Friends");
+
+		Transform avatar = Screen("UI_AvatarSelection", typeof(AvatarSelection));
+		Buttons(avatar, "NextButton", "PreviousButton", "UpgradeButton", "HutSelection/BuyButton", "HutSelection/SelectHutButton",
+			"CharacterSelection/SelectCharButton", "CharacterSelection/MaleButton", "CharacterSelection/FemaleButton", "CloseBtn",
+			"UpgradePanel/UpgradePanelClose", "UpgradePanel/Upgrade_ok", "ConfirmPanel/yesSure", "ConfirmPanel/NotSure");
+		Toggles(avatar, "CharNHutTabs/TabsLayout", "CharNHutTabs/TabsLayout/CharacterTab", "CharNHutTabs/TabsLayout/HutTab", "CharNHutTabs/TabsLayout/ShackTab");
+
+		Child(canvas, "Stats", false, typeof(BadgeUI));
+		Child(canvas, "Gifts", false, typeof(GiftsUI));
+		Child(canvas, "Customization", false, typeof(HomeScapeSelection));
+		Child(canvas, "Tournament", false, typeof(Tournament));
+		Child(canvas, "Login", false);
+		Child(canvas, "Credits", false, typeof(Credits));
+		Child(canvas, "FriendsScreen", false, typeof(GameFriends));
+		Transform mount = Child(canvas, "MountScreen", false, typeof(MountInventoryUI));
+		Toggles(mount, "MarketItems/SubTabs", "MarketItems/SubTabs/Bait", "MarketItems/SubTabs/Rod", "MarketItems/SubTabs/Fish", "MarketItems/SubTabs/Mounted");
+		Child(canvas, "MailBox", false, typeof(MailBox));
+
+		Transform aquarium = Root("Aquarium").transform;
+		Child(aquarium, "Aquarium", false);
+		Screen("UI_Inventory");
+		Screen("UI_HelpMeFish", typeof(HelpMeFish));
+	}
+
+	static void Store(Transform canvas)
+	{
+		Transform store = Child(canvas, "Store", false, typeof(StoreUI));
+		Child(store, "InventoryItemsScrollRect", false, typeof(InventoryUI), typeof(ScrollRect));
+		Child(store, "StoreItemsScrollRect", false, typeof(ScrollRect));
+		Child(store, "BuyCoinsPanel", false, typeof(BuyCoins));
+		Toggles(store, "ShopNInventoryTabs/TabsLayout", "ShopNInventoryTabs/TabsLayout/ShopTab", "ShopNInventoryTabs/TabsLayout/InventoryTab", "ShopNInventoryTabs/TabsLayout/BuyCoinsTab");
+		Toggles(store, "MarketItems/SubTabs", "MarketItems/SubTabs/Bait", "MarketItems/SubTabs/Fishes", "MarketItems/SubTabs/Food", "MarketItems/SubTabs/Hook", "MarketItems/SubTabs/Reel", "MarketItems/SubTabs/Rod");
+		Buttons(store, "CloseBtn", "BuyCoins");
+		// The shop rows, renamed by StoreUI to "<index>_<Kind>".
+		for (int i = 0; i < 16; i++) Buttons(store, "StoreItemsScrollRect/BaitList/" + i, "StoreItemsScrollRect/ReelList/" + i, "StoreItemsScrollRect/RodList/" + i, "StoreItemsScrollRect/HookList/" + i);
+		for (int i = 0; i < 3; i++) Buttons(store, "StoreItemsScrollRect/FoodList/" + i);
+		for (int i = 0; i < 5; i++) Buttons(store, "BuyCoinsPanel/BuyCoins" + i);
+		Buttons(store, "BuyCoinsPanel/Buycoins_close");
+	}
+
+	static void Settings(Transform canvas)
+	{
+		Transform settings = Child(canvas, "Settings", false, typeof(Settings));
+		Buttons(settings, "CloseBtn", "Credits", "Panel/ButtonLayout/CastingBtn", "Panel/ButtonLayout/MusicBtn", "Panel/ButtonLayout/AutoReelBtn", "Panel/ButtonLayout/SFXBtn");
+	}
+
+	static void Spot()
+	{
+		Transform canvas = Managers();
+		Cameras("Main Camera");
+		Store(canvas);
+		Settings(canvas);
+	}
+}

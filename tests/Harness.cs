@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// Job tests share the game's singletons, so they run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The server stand-in on a free loopback port and the host's scenes, in this process, with
+/// the game's static state as at a fresh start.</summary>
+public sealed class Game : IDisposable
+{
+	public readonly GameServer server;
+	public readonly List<string> log = new List<string>();
+	public Host host;
+	readonly string prefs = Path.GetTempFileName();
+
+	public Game()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		server = new GameServer(port, Path.Combine(AppContext.BaseDirectory, "Data"));
+		File.Delete(prefs);
+	}
+
+	public string Url { get { return "http://127.0.0.1:" + server.Port + "/gameAPI/v2/"; } }
+
+	/// <summary>Starts the game as a new launch: the statics of the game and its plugins as at load.</summary>
+	public Game Launch(string fbUser = "")
+	{
+		foreach (Assembly a in new[] { typeof(GameManager).Assembly, typeof(FlurryAndroid).Assembly })
+			foreach (Type t in a.GetTypes().Where(t => !t.ContainsGenericParameters))
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				t.TypeInitializer?.Invoke(null, null);
+			}
+		log.Clear();
+		host = new Host(Url, prefs, fbUser, log.Add);
+		Run("wait 2");
+		return this;
+	}
+
+	public Game Run(params string[] commands)
+	{
+		foreach (string c in commands) host.Execute(c);
+		return this;
+	}
+
+	/// <summary>What `show` prints, one line a string.</summary>
+	public List<string> Show(string path = "")
+	{
+		int from = log.Count;
+		host.Execute("show " + path);
+		List<string> shown = log.Skip(from).Select(l => l.Trim()).ToList();
+		log.RemoveRange(from, log.Count - from);
+		return shown;
+	}
+
+	public void NoExceptions()
+	{
+		Assert.True(PlayerLoop.exceptions.Count == 0, string.Join("\n", PlayerLoop.exceptions.Select(e => e.ToString())));
+	}
+
+	public void Dispose()
+	{
+		server.Dispose();
+		File.Delete(prefs);
+	}
+}
