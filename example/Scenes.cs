@@ -181,6 +181,42 @@ public static class Scenes
 	{
 		Transform canvas = Managers();
 		Cameras("Main Camera");
+		GameObject cam = GameObject.Find("Main Camera");
+		Transform rod = Child(cam.transform, "FishingRod", false);
+		Child(rod, "Fp@Casting_max_01", true, typeof(Animation), typeof(RodMovement));
+		Child(cam.transform, "fishCatchPt", true);
+		Child(cam.transform, "FishProScreenShotLogo", false);
+		cam.AddComponent<CameraController>();
+		cam.AddComponent<Reeling>();
+		Root("FishManager", typeof(FishManager));
+		// The water's background plane: fish that swim past its bounds are removed.
+		Root("Plane", typeof(MeshRenderer)).transform.localScale = new Vector3(200, 1, 200);
+		Root("SpawnPoints");
+		Root("Terrain", typeof(Terrain));
+		Root("Directional light", typeof(Light));
+		Child(Root("AmbientSounds", typeof(AmbientSounds)).transform, "Sounds", true, typeof(AudioSource));
+
+		Transform inGame = Child(canvas, "InGame", false, typeof(InGameUI));
+		Buttons(inGame, "playerStandings", "InGame_homescape", "Tackle", "Tackle_bait", "Tackle_rod", "Utils_inventory", "Utils_settings",
+			"FishStats", "Store", "Help", "Coins", "Pause", "Energy", "Quest", "FishInventory");
+		Child(canvas, "ResultScreen", false, typeof(ResultScreen));
+		Buttons(canvas.FindChild("ResultScreen"), "Panel/Keep", "Panel/Release", "Panel/ScreenShot", "Panel/FbShare");
+		// The catch meter's tension bar: the pointer moves between its ends.
+		Transform meter = Child(canvas, "FishCatchMeter", false);
+		((RectTransform)meter.FindChild("FishFightBarPanel/FishFightBar")).sizeDelta = new Vector2(400, 30);
+		((RectTransform)meter.FindChild("FishFightBarPanel/FishFightBarPointer")).sizeDelta = new Vector2(20, 30);
+		Child(canvas, "BadgeUnlock", false);
+		Child(canvas, "Pause", false);
+		Child(canvas, "InGameMessage", false, typeof(Text), typeof(Animation));
+		Child(canvas, "TournamentDetails", false);
+		Transform avatar = Child(canvas, "Customization", false, typeof(AvatarSelection));
+		Buttons(avatar, "NextButton", "PreviousButton", "UpgradeButton", "HutSelection/BuyButton", "HutSelection/SelectHutButton",
+			"CharacterSelection/SelectCharButton", "CharacterSelection/MaleButton", "CharacterSelection/FemaleButton", "CloseBtn");
+		Toggles(avatar, "CharNHutTabs/TabsLayout", "CharNHutTabs/TabsLayout/CharacterTab", "CharNHutTabs/TabsLayout/HutTab", "CharNHutTabs/TabsLayout/ShackTab");
+		Child(canvas, "Stats", false, typeof(BadgeUI));
+		Child(canvas, "HelpMeFishScreen", false, typeof(HelpMeFish));
+		Screen("UI_Credits", typeof(Credits));
+		Child(Root("UI_LevelUp").transform, "UI_LevelUp", false, typeof(LevelUp));
 		Store(canvas);
 		Settings(canvas);
 	}

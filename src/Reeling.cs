@@ -531,8 +531,8 @@ public class Reeling : TouchLogic
 			{
                 ContinuousCamShakeNVibration = false;
                 rotating = false;
-				GameManager.GetInstance().DestroyHook();
 				GameManager.GetInstance().DestroyBait(false);
+				GameManager.GetInstance().DestroyHook();
                 showFishStruggle = false;
                 GameManager.GetInstance().animateHelpIcon = true;
 				GameManager.GetInstance().ShowMessage("Line Snapped", true);

@@ -64,6 +64,47 @@ public sealed class Game : IDisposable
 		return shown;
 	}
 
+	/// <summary>A player past the first-run tutorial: one who has earned XP, saved and started again.</summary>
+	public Game Player(string fbUser = "")
+	{
+		Launch(fbUser);
+		UserDetails.GetInstance().xp = 10;
+		UserDetails.GetInstance().SaveLocalData();
+		Run("wait 1");
+		return Launch(fbUser);
+	}
+
+	public Game GoFishing(string spot = "Newbie_Shallows")
+	{
+		return Run("click GoFishing", "click " + spot, "click GoFishing", "wait 2");
+	}
+
+	/// <summary>A flick of the device: the tilt jumps up between two frames.</summary>
+	public Game Cast()
+	{
+		return Run("accel 0 -0.9 -0.5", "accel 0 -0.2 -0.5");
+	}
+
+	public bool WaitFor(Func<bool> condition, float seconds = 60)
+	{
+		for (float t = 0; t < seconds && !condition(); t += 0.5f) Run("wait 0.5");
+		return condition();
+	}
+
+	/// <summary>Where the catch meter's tension pointer stands (0 left end, 380 right end).</summary>
+	public float Tension()
+	{
+		return ((RectTransform)GameObject.Find("Canvas").transform.FindChild("FishCatchMeter/FishFightBarPanel/FishFightBarPointer")).anchoredPosition.x;
+	}
+
+	/// <summary>Reels in short pulls while the pointer is left of the middle of the green zone.</summary>
+	public Game ReelIn(float seconds = 30)
+	{
+		for (float t = 0; t < seconds && FishManager.GetInstance().isHooked; t += 0.3f)
+			Run(Tension() < 250 ? "hold 622 878 0.3" : "wait 0.3");
+		return this;
+	}
+
 	public void NoExceptions()
 	{
 		Assert.True(PlayerLoop.exceptions.Count == 0, string.Join("\n", PlayerLoop.exceptions.Select(e => e.ToString())));
