@@ -200,7 +200,6 @@ public static class Scenes
 		Buttons(inGame, "playerStandings", "InGame_homescape", "Tackle", "Tackle_bait", "Tackle_rod", "Utils_inventory", "Utils_settings",
 			"FishStats", "Store", "Help", "Coins", "Pause", "Energy", "Quest", "FishInventory");
 		Child(canvas, "ResultScreen", false, typeof(ResultScreen));
-		Buttons(canvas.FindChild("ResultScreen"), "Panel/Keep", "Panel/Release", "Panel/ScreenShot", "Panel/FbShare");
 		// The catch meter's tension bar: the pointer moves between its ends.
 		Transform meter = Child(canvas, "FishCatchMeter", false);
 		((RectTransform)meter.FindChild("FishFightBarPanel/FishFightBar")).sizeDelta = new Vector2(400, 30);

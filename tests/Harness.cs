@@ -91,6 +91,27 @@ public sealed class Game : IDisposable
 		return condition();
 	}
 
+	/// <summary>Casts and lands the first fish that bites.</summary>
+	public Game Catch()
+	{
+		Cast();
+		Assert.True(WaitFor(() => FishManager.GetInstance().isHooked), "no fish bit");
+		ReelIn();
+		Assert.Equal(GameManager.GameState.GAMEOVER, GameManager.GetInstance().GetGameState());
+		return this;
+	}
+
+	/// <summary>A field of the player data that the server keeps for this player.</summary>
+	public string Saved(string field)
+	{
+		using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+		{
+			string body = client.GetStringAsync(Url + "userdata.php?action=read&uid=" + UserDetails.GetInstance().uid).Result;
+			using (System.Text.Json.JsonDocument doc = System.Text.Json.JsonDocument.Parse(WebUtility.UrlDecode(body)))
+				return doc.RootElement.GetProperty("PlayerData").GetProperty(field).GetString();
+		}
+	}
+
 	/// <summary>Where the catch meter's tension pointer stands (0 left end, 380 right end).</summary>
 	public float Tension()
 	{

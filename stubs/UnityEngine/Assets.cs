@@ -263,15 +263,24 @@ namespace UnityEngine
 
 	public class Animation : Behaviour, IEnumerable
 	{
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
 		public WrapMode wrapMode;
 		public bool playAutomatically = true;
+		// The default clip plays from the component's start; its name is not known until asked for.
+		float autoStart = Time.time;
+		bool anyPlayed;
+		internal override void Copied() { states = new Dictionary<string, AnimationState>(); autoStart = Time.time; anyPlayed = false; }
 		public AnimationState this[string name]
 		{
 			get
 			{
-				if (!states.TryGetValue(name, out AnimationState s)) states[name] = s = new AnimationState { owner = this, name = name, wrapMode = wrapMode };
+				if (!states.TryGetValue(name, out AnimationState s))
+				{
+					states[name] = s = new AnimationState { owner = this, name = name, wrapMode = wrapMode };
+					if (playAutomatically && !anyPlayed) s.startedAt = autoStart;
+					anyPlayed = true;
+				}
 				return s;
 			}
 		}
@@ -282,7 +291,7 @@ namespace UnityEngine
 		public bool isPlaying { get { return states.Values.Any(Playing); } }
 		public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && Playing(s); }
 		public bool Play() { return Play(clip != null ? clip.name : "default"); }
-		public bool Play(string name) { foreach (AnimationState s in states.Values) s.startedAt = -1; this[name].startedAt = Time.time; this[name].enabled = true; return true; }
+		public bool Play(string name) { anyPlayed = true; foreach (AnimationState s in states.Values) s.startedAt = -1; this[name].startedAt = Time.time; this[name].enabled = true; return true; }
 		public bool Play(string name, PlayMode mode) { return Play(name); }
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fade) { Play(name); }
@@ -298,8 +307,9 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed = 1;
+		internal override void Copied() { parameters = new Dictionary<string, object>(); }
 		public void SetBool(string name, bool v) { parameters[name] = v; }
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
 		public void SetTrigger(string name) { parameters[name] = true; }

@@ -175,6 +175,8 @@ namespace UnityEngine
 		internal bool awoken, started, enabledCalled, filled;
 		public GameObject gameObject { get { return gameObjectRef; } }
 		public Transform transform { get { return gameObjectRef.transform; } }
+		/// <summary>After Instantiate copied the fields: what the engine keeps per object is made anew.</summary>
+		internal virtual void Copied() { }
 		public override string name { get { return gameObjectRef.name; } set { gameObjectRef.name = value; } }
 		public string tag { get { return gameObjectRef.tag; } set { gameObjectRef.tag = value; } }
 		public T GetComponent<T>() { return gameObjectRef.GetComponent<T>(); }

@@ -243,15 +243,14 @@ namespace UnityEngine
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject copy = Clone(original, parent, map);
 			copy.name = original.name + "(Clone)";
-			foreach (KeyValuePair<object, object> pair in map.ToArray())
-			{
-				if (!(pair.Value is Component c) || c is Transform) continue;
+			Component[] copies = map.Values.OfType<Component>().Where(c => !(c is Transform)).ToArray();
+			foreach (Component c in copies)
 				foreach (FieldInfo f in Serialisation.Fields(c.GetType()))
 				{
 					object v = f.GetValue(c);
 					if (v is Object o && map.TryGetValue(o, out object mapped)) f.SetValue(c, mapped);
 				}
-			}
+			foreach (Component c in copies.OrderBy(c => c is UnityEngine.UI.Toggle)) c.Copied();
 			if (copy.activeInHierarchy) ActivationChanged(copy, true);
 			return copy;
 		}

@@ -105,6 +105,7 @@ namespace UnityEngine.UI
 	{
 		public class ButtonClickedEvent : UnityEvent { }
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+		internal override void Copied() { onClick = new ButtonClickedEvent(); }
 		/// <summary>A press: what the engine does for a click on an interactable, active button.</summary>
 		public void Press() { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
 	}
@@ -112,7 +113,8 @@ namespace UnityEngine.UI
 	public class ToggleGroup : UIBehaviour
 	{
 		public bool allowSwitchOff;
-		internal readonly List<Toggle> toggles = new List<Toggle>();
+		internal List<Toggle> toggles = new List<Toggle>();
+		internal override void Copied() { toggles = new List<Toggle>(); }
 		internal void Switched(Toggle on) { foreach (Toggle t in toggles.ToArray()) if (t != on && t.isOn) t.isOn = false; }
 		public void SetAllTogglesOff() { bool a = allowSwitchOff; allowSwitchOff = true; foreach (Toggle t in toggles.ToArray()) t.isOn = false; allowSwitchOff = a; }
 		public bool AnyTogglesOn() { return toggles.Any(t => t.isOn); }
@@ -127,7 +129,8 @@ namespace UnityEngine.UI
 		public ToggleEvent onValueChanged = new ToggleEvent();
 		public Graphic graphic;
 		[SerializeField] bool m_IsOn;
-		ToggleGroup m_Group;
+		[SerializeField] ToggleGroup m_Group;
+		internal override void Copied() { onValueChanged = new ToggleEvent(); m_Group?.RegisterToggle(this); }
 		public ToggleGroup group
 		{
 			get { return m_Group; }
@@ -170,6 +173,7 @@ namespace UnityEngine.UI
 		[SerializeField] string m_Text = "";
 		public SubmitEvent onEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
+		internal override void Copied() { onEndEdit = new SubmitEvent(); onValueChanged = new OnChangeEvent(); }
 		public Text textComponent;
 		public int characterLimit;
 		public string text { get { return m_Text; } set { if (m_Text == value) return; m_Text = value ?? ""; onValueChanged.Invoke(m_Text); } }
