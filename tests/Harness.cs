@@ -15,7 +15,7 @@ using Xunit;
 /// the game's static state as at a fresh start.</summary>
 public sealed class Game : IDisposable
 {
-	public readonly GameServer server;
+	public GameServer server;
 	public readonly List<string> log = new List<string>();
 	public Host host;
 	readonly string prefs = Path.GetTempFileName();
@@ -26,9 +26,11 @@ public sealed class Game : IDisposable
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		server = new GameServer(port, Path.Combine(AppContext.BaseDirectory, "Data"));
+		server = new GameServer(port, Data);
 		File.Delete(prefs);
 	}
+
+	public static readonly string Data = Path.Combine(AppContext.BaseDirectory, "Data");
 
 	public string Url { get { return "http://127.0.0.1:" + server.Port + "/gameAPI/v2/"; } }
 
