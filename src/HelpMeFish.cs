@@ -81,6 +81,9 @@ public class HelpMeFish : MonoBehaviour
 		{
 			GlobalVariables.GetInstance().spotToBeLoaded = "Orchard_Cove";
 		}
+		// The spot's locationId goes with its name, as LoadSpot sets both; opened from home before
+		// any trip only the name is set.
+		GameManager.GetInstance().SetUnderWaterFogSettings(GlobalVariables.GetInstance().spotToBeLoaded);
 		
 		fishTex = new List<Sprite>();
 		
