@@ -63,3 +63,64 @@ public class FishingTests
 		}
 	}
 }
+
+public class CastingTests
+{
+	[Fact]
+	public void ACastNeedsBaitAndEnergyAndTheButtonModeCastsOnRelease()
+	{
+		using (Game game = new Game())
+		{
+			game.Player().GoFishing();
+			UserDetails.GetInstance().selectedBait = -1;
+			game.Cast();
+			Assert.Contains("InGameMessage: Attach Bait/Lure to cast.", game.Show("Canvas/InGameMessage"));
+			Assert.False(GlobalVariables.GetInstance().isUnderWaterEnabled);
+
+			UserDetails.GetInstance().selectedBait = 0;
+			UserDetails.GetInstance().playerEnergy = 0;
+			game.Run("wait 3").Cast();
+			Assert.Contains(game.Show(), l => l.Contains("ENOUGH ENERGY"));
+			game.Run("click Popup_ok");
+
+			UserDetails.GetInstance().playerEnergy = 5;
+			UserDetails.GetInstance().castingStatus = "BUTTON";
+			game.Run("hold 112 907 1", "wait 2");
+			Assert.True(GlobalVariables.GetInstance().isUnderWaterEnabled);
+			Assert.Equal(4f, UserDetails.GetInstance().playerEnergy);
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void AHookAtItsUsageLimitWearsOutAndLeavesTheInventory()
+	{
+		using (Game game = new Game())
+		{
+			game.Player();
+			UserDetails.GetInstance().purchasedBaits += "1,1,";
+			UserDetails.GetInstance().purchasedHooks += "2,";
+			UserDetails.GetInstance().selectedBait = 1;
+			UserDetails.GetInstance().selectedHook = 2;
+			XMLDetails.GetInstance().hooks[2].usageCount = XMLDetails.GetInstance().hooks[2].usageLimit - 1;
+			game.GoFishing().Catch().Run("click Release");
+			Assert.Equal("0,", UserDetails.GetInstance().purchasedHooks);
+			Assert.Equal(0, UserDetails.GetInstance().selectedHook);
+			Assert.Contains("Text: Size 1 J Hook Hook wore out and has been removed from inventory", game.Show());
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void EnergyRefillsAPointEveryTwoMinutes()
+	{
+		using (Game game = new Game())
+		{
+			game.Player();
+			UserDetails.GetInstance().playerEnergy = 3;
+			game.Run("wait 121");
+			Assert.Equal(4f, UserDetails.GetInstance().playerEnergy);
+			game.NoExceptions();
+		}
+	}
+}
