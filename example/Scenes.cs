@@ -168,7 +168,6 @@ public static class Scenes
 		for (int i = 0; i < 16; i++) Buttons(store, "StoreItemsScrollRect/BaitList/" + i, "StoreItemsScrollRect/ReelList/" + i, "StoreItemsScrollRect/RodList/" + i, "StoreItemsScrollRect/HookList/" + i);
 		for (int i = 0; i < 3; i++) Buttons(store, "StoreItemsScrollRect/FoodList/" + i);
 		for (int i = 0; i < 5; i++) Buttons(store, "BuyCoinsPanel/BuyCoins" + i);
-		Buttons(store, "BuyCoinsPanel/Buycoins_close");
 	}
 
 	static void Settings(Transform canvas)

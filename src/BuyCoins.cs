@@ -43,15 +43,15 @@ public class BuyCoins : MonoBehaviour
                 cost = Convert.ToSingle(node.Attributes.GetNamedItem("Cost").Value);
                 coinValue = int.Parse(node.Attributes.GetNamedItem("CoinsValue").Value);
                 descriptionText = node.Attributes.GetNamedItem("DescText").Value;
-                // Adds to a shared list on every Start without clearing it, and the loop below
-                // walks that list's Count.
+                // Adds to a shared list on every Start without clearing it; the loop below walks
+                // this screen's own lists.
                 UserDetails.GetInstance().inappNoOfCoins.Add(coinValue);
                 prices.Add(cost);
                 descText.Add(descriptionText);
             }
         }
 
-        for (int i = 0; i < UserDetails.GetInstance().inappNoOfCoins.Count; i++)
+        for (int i = 0; i < prices.Count; i++)
         {
             Transform child = transform.FindChild("BuyCoins" + i.ToString());
             child.FindChild("Description").GetComponent<Text>().text = descText[i].ToString();
