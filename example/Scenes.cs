@@ -75,7 +75,10 @@ public static class Scenes
 		Root("ScreenManager", typeof(ScreenManager));
 		Root("SoundHandler", typeof(SoundHandler));
 		Root("SoundManager", typeof(SoundManager));
-		Root("QuestManager", typeof(QuestManager));
+		// The quest popup prefab, with the buttons QuestManager wires when it makes the popup.
+		QuestManager quests = Root("QuestManager", typeof(QuestManager)).GetComponent<QuestManager>();
+		quests.questPopup = Child(quests.transform, "QuestPopup", false);
+		Buttons(quests.questPopup, "Panel/SkipButton", "Panel/CloseBtn");
 		Root("TournamentManager", typeof(TournamentManager));
 		Root("InAppPurchase", typeof(InAppPurchase));
 		Root("EventSystem", typeof(EventSystem));
