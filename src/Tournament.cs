@@ -54,7 +54,7 @@ public class Tournament : MonoBehaviour
 	{
 		GetTournamentDetails ();
 		if (TournamentManager.GetInstance ().tournamentId != 0) {
-			TournamentManager.GetInstance ().GetTimeRemainingForTournament ();
+			StartCoroutine (TournamentManager.GetInstance ().GetTimeRemainingForTournament ());
 		}
 	}
 	//=========================================================

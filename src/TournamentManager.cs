@@ -96,7 +96,7 @@ public class TournamentManager : MonoBehaviour
 		else if( !s_isfishDataDone && s_fishData != null && s_fishData.error != null && GlobalVariables.GetInstance().isInTournament)
 		{
 			s_isfishDataDone = true;
-			GameManager.GetInstance().ShowPopup("CONNECTION LOST\n TRY AGAIN LATER",true,false,true,"HomeScape", "Pause_homescape", "OK", "Popup_ok");
+			GameManager.GetInstance().ShowPopup("CONNECTION LOST\n TRY AGAIN LATER",true,false,true,"HomeScape", "Pause_MainMenu", "OK", "Popup_ok");
 		}
 
         if (!GlobalVariables.GetInstance().hasJoinedAnyTournament)
@@ -108,7 +108,7 @@ public class TournamentManager : MonoBehaviour
             if (timer > 60)
             {
                 if (!CheckInternetAvailability())
-                    GameManager.GetInstance().ShowPopup("CONNECTION LOST\n TRY AGAIN LATER", true, false, true, "HomeScape", "Pause_homescape", "OK", "Popup_ok");
+                    GameManager.GetInstance().ShowPopup("CONNECTION LOST\n TRY AGAIN LATER", true, false, true, "HomeScape", "Pause_MainMenu", "OK", "Popup_ok");
 
                 timer = 0;
             }
@@ -327,8 +327,6 @@ public class TournamentManager : MonoBehaviour
 			{
 				mm = 59;
 				hh -= 1;
-
-				isTimeRecieved = false;
 			}	
 
 			string tempHH = hh.ToString();
