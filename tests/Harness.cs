@@ -18,7 +18,7 @@ public sealed class Game : IDisposable
 	public GameServer server;
 	public readonly List<string> log = new List<string>();
 	public Host host;
-	readonly string prefs = Path.GetTempFileName();
+	string prefs = Path.GetTempFileName();
 
 	public Game()
 	{
@@ -64,6 +64,15 @@ public sealed class Game : IDisposable
 		List<string> shown = log.Skip(from).Select(l => l.Trim()).ToList();
 		log.RemoveRange(from, log.Count - from);
 		return shown;
+	}
+
+	/// <summary>The next launch is on another device, with PlayerPrefs of its own.</summary>
+	public Game OtherDevice()
+	{
+		File.Delete(prefs);
+		prefs = Path.GetTempFileName();
+		File.Delete(prefs);
+		return this;
 	}
 
 	/// <summary>A player past the first-run tutorial: one who has earned XP, saved and started again.</summary>
