@@ -107,6 +107,8 @@ public class GameFriends : MonoBehaviour{
                 friendFbid = ext[0];
                 friendUid = string.Empty;
                 friendUid = ext[1];
+                // The day's count is the stored one, which GiftsUI resets when the date changes.
+                sentGiftCount = GlobalVariables.GetInstance().sentGiftCount;
                 // The per-friend limit is one gift per day, checked before the daily total of 50.
                 if (GetGiftSendCount() >= 1)
                 {

@@ -5,8 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows the gifts the server reports as received and adds their items to the inventory each time
-/// the list is built.
+/// Shows the gifts the server reports as received and adds their items to the inventory once.
 /// </summary>
 public class GiftsUI : MonoBehaviour {
 
@@ -52,8 +51,7 @@ public class GiftsUI : MonoBehaviour {
         {
             GlobalVariables.GetInstance().sentGiftDate = day + "-" + month + "-" + year;
         }
-        // GameFriends keeps its own counter, so this value reaches it only through
-        // GlobalVariables.
+        // GameFriends reads the same stored count when a gift is sent.
         sentGiftCount = GlobalVariables.GetInstance().sentGiftCount;
     }
 
@@ -106,6 +104,8 @@ public class GiftsUI : MonoBehaviour {
                     gift.transform.SetParent(layout, false);
                 }
             }
+            // Each gift is granted once; the next Gifts screen starts from the server's new list.
+            UserDetails.GetInstance().receivedGiftsList = string.Empty;
         }
     }
 

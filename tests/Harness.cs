@@ -18,7 +18,8 @@ public sealed class Game : IDisposable
 	public GameServer server;
 	public readonly List<string> log = new List<string>();
 	public Host host;
-	string prefs = Path.GetTempFileName();
+	readonly string folder = Directory.CreateTempSubdirectory().FullName;
+	string prefs;
 
 	public Game()
 	{
@@ -27,7 +28,7 @@ public sealed class Game : IDisposable
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		server = new GameServer(port, Data);
-		File.Delete(prefs);
+		Device("first");
 	}
 
 	public static readonly string Data = Path.Combine(AppContext.BaseDirectory, "Data");
@@ -66,12 +67,10 @@ public sealed class Game : IDisposable
 		return shown;
 	}
 
-	/// <summary>The next launch is on another device, with PlayerPrefs of its own.</summary>
-	public Game OtherDevice()
+	/// <summary>The next launch is on the named device, with PlayerPrefs of its own.</summary>
+	public Game Device(string name)
 	{
-		File.Delete(prefs);
-		prefs = Path.GetTempFileName();
-		File.Delete(prefs);
+		prefs = Path.Combine(folder, name + ".json");
 		return this;
 	}
 
@@ -145,6 +144,6 @@ public sealed class Game : IDisposable
 	public void Dispose()
 	{
 		server.Dispose();
-		File.Delete(prefs);
+		Directory.Delete(folder, true);
 	}
 }

@@ -12,7 +12,7 @@ public class LeaderboardTests
 		{
 			game.Player().GoFishing().Catch().Run("click Release", "wait 1");
 			float first = FishManager.GetInstance().caughtFishWeight;
-			game.OtherDevice().Player().GoFishing().Catch().Run("click Release", "wait 1").Catch().Run("click Release", "wait 1");
+			game.Device("second").Player().GoFishing().Catch().Run("click Release", "wait 1").Catch().Run("click Release", "wait 1");
 			game.Run("click Pause", "click Pause_MainMenu", "wait 2", "click Leaderboard", "wait 1");
 
 			List<string> rows = Rows(game);
