@@ -135,20 +135,22 @@ public static class Scenes
 		Toggles(leaderboard, "LocationsList/Locations", locations.ToArray());
 		Toggles(leaderboard, null, "Leaderboard_Friends");
 
-		Transform avatar = Screen("UI_AvatarSelection", typeof(AvatarSelection));
-		Buttons(avatar, "NextButton", "PreviousButton", "UpgradeButton", "HutSelection/BuyButton", "HutSelection/SelectHutButton",
-			"CharacterSelection/SelectCharButton", "CharacterSelection/MaleButton", "CharacterSelection/FemaleButton", "CloseBtn",
-			"UpgradePanel/UpgradePanelClose", "UpgradePanel/Upgrade_ok", "ConfirmPanel/yesSure", "ConfirmPanel/NotSure");
-		Toggles(avatar, "CharNHutTabs/TabsLayout", "CharNHutTabs/TabsLayout/CharacterTab", "CharNHutTabs/TabsLayout/HutTab", "CharNHutTabs/TabsLayout/ShackTab");
+		Avatars(Screen("UI_AvatarSelection", typeof(AvatarSelection)));
 
 		Child(canvas, "Stats", false, typeof(BadgeUI));
 		Child(canvas, "Gifts", false, typeof(GiftsUI));
 		Child(canvas, "Customization", false, typeof(HomeScapeSelection));
+		for (int i = 1; i <= 3; i++) Child(canvas, "HomeScapeSelection/homeScapes/Hut_" + i, true).localPosition = new Vector3(10 * i, 0, 0);
 		Child(canvas, "Tournament", false, typeof(Tournament));
 		Child(canvas, "Login", false);
 		Child(canvas, "Credits", false, typeof(Credits));
 		Child(canvas, "FriendsScreen", false, typeof(GameFriends));
 		Transform mount = Child(canvas, "MountScreen", false, typeof(MountInventoryUI));
+		// The row prefab: its mount button's label says what a press does.
+		GameObject mountItem = Resources.Load<GameObject>("Prefabs/UI/MountItem");
+		mountItem.transform.FindChild("MountButton").gameObject.AddComponent<Button>();
+		mountItem.transform.FindChild("MountButton/Label").gameObject.AddComponent<Text>().text = "MOUNT";
+		mount.GetComponent<MountInventoryUI>().mountItemPrefab = mountItem;
 		Toggles(mount, "MarketItems/SubTabs", "MarketItems/SubTabs/Bait", "MarketItems/SubTabs/Rod", "MarketItems/SubTabs/Fish", "MarketItems/SubTabs/Mounted");
 		Child(canvas, "MailBox", false, typeof(MailBox));
 
@@ -171,6 +173,25 @@ public static class Scenes
 		for (int i = 0; i < 16; i++) Buttons(store, "StoreItemsScrollRect/BaitList/" + i, "StoreItemsScrollRect/ReelList/" + i, "StoreItemsScrollRect/RodList/" + i, "StoreItemsScrollRect/HookList/" + i);
 		for (int i = 0; i < 3; i++) Buttons(store, "StoreItemsScrollRect/FoodList/" + i);
 		for (int i = 0; i < 5; i++) Buttons(store, "BuyCoinsPanel/BuyCoins" + i);
+	}
+
+	/// <summary>The character and hut screen: the characters by name, and a picture for each hut and aquarium tier.</summary>
+	static void Avatars(Transform screen)
+	{
+		AvatarSelection avatars = screen.GetComponent<AvatarSelection>();
+		avatars.hutImages = new List<Sprite>();
+		avatars.aquariumImages = new List<Sprite>();
+		for (int i = 1; i <= 3; i++)
+		{
+			avatars.hutImages.Add(Resources.Load<Sprite>("Textures/HomeScape/Hut_" + i));
+			avatars.aquariumImages.Add(Resources.Load<Sprite>("Textures/HomeScape/Shack_" + i));
+		}
+		foreach (string name in new[] { "Boy_char", "Man_char" }) Child(screen, "CharacterSelection/MaleCharacters/" + name, false);
+		foreach (string name in new[] { "Girl_char", "Woman_char" }) Child(screen, "CharacterSelection/FemaleCharacters/" + name, false);
+		Buttons(screen, "CloseBtn", "CharacterSelection/NextButton", "CharacterSelection/PreviousButton", "CharacterSelection/SelectCharButton",
+			"CharacterSelection/MaleButton", "CharacterSelection/FemaleButton", "HutSelection/BuyButton", "HutSelection/SelectHutButton",
+			"HutNAquarium/UpgradeButton", "HutNAquarium/UpgradePanel/BuyButton", "HutNAquarium/UpgradePanel/UpgradePanelClose");
+		Toggles(screen, "CharNHutTabs/TabsLayout", "CharNHutTabs/TabsLayout/CharacterTab", "CharNHutTabs/TabsLayout/HutTab", "CharNHutTabs/TabsLayout/ShackTab");
 	}
 
 	static void Settings(Transform canvas)
@@ -210,10 +231,7 @@ public static class Scenes
 		Child(canvas, "Pause", false);
 		Child(canvas, "InGameMessage", false, typeof(Text), typeof(Animation));
 		Child(canvas, "TournamentDetails", false);
-		Transform avatar = Child(canvas, "Customization", false, typeof(AvatarSelection));
-		Buttons(avatar, "NextButton", "PreviousButton", "UpgradeButton", "HutSelection/BuyButton", "HutSelection/SelectHutButton",
-			"CharacterSelection/SelectCharButton", "CharacterSelection/MaleButton", "CharacterSelection/FemaleButton", "CloseBtn");
-		Toggles(avatar, "CharNHutTabs/TabsLayout", "CharNHutTabs/TabsLayout/CharacterTab", "CharNHutTabs/TabsLayout/HutTab", "CharNHutTabs/TabsLayout/ShackTab");
+		Avatars(Child(canvas, "Customization", false, typeof(AvatarSelection)));
 		Child(canvas, "Stats", false, typeof(BadgeUI));
 		Child(canvas, "HelpMeFishScreen", false, typeof(HelpMeFish));
 		Screen("UI_Credits", typeof(Credits));

@@ -437,9 +437,8 @@ public class AvatarSelection : MonoBehaviour {
 					}
 					else
 					{
-						// This popup uses the same "yesSure" action as a confirmation, so the
-						// purchase can still go ahead from it.
-						GameManager.GetInstance().ShowPopup("This Requires "+dependency+" Please Purchase it First.", true, false, true, "YES", "yesSure", "NO", "NotSure", -1, false);
+						// Only an OK: the aquarium cannot be bought before its hut.
+						GameManager.GetInstance().ShowPopup("This Requires "+dependency+" Please Purchase it First.", true, false, true, "OK", "Popup_ok", "OK", "Popup_ok", -1, false);
 					}
 				}
 				else

@@ -1,0 +1,117 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class HomeTests
+{
+	[Fact]
+	public void ASettingsToggleChangesTheSoundAndIsSavedAndCreditsReturnToSettings()
+	{
+		using (Game game = new Game())
+		{
+			game.Player().Run("click Settings", "click MusicBtn");
+			Assert.Equal("OFF", UserDetails.GetInstance().musicStaus);
+			Assert.True(SoundManager._instance.GetComponent<AudioSource>().mute);
+			Assert.Equal("OFF", game.Saved("musicStatus"));
+			game.Run("click CastingBtn");
+			Assert.Equal("BUTTON", game.Saved("castingStatus"));
+
+			game.Run("click Credits", "wait 0.5");
+			Assert.Contains(game.Show("Canvas/Credits"), l => l.StartsWith("credits: Game Design |  | The design team"));
+			game.Run("key Escape");
+			Assert.Equal(ScreenManager.UIScreens.SETTINGS, ScreenManager.GetInstance().currentScreen);
+			game.Run("click CloseBtn");
+			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
+
+			game.Launch();
+			Assert.Equal("OFF", UserDetails.GetInstance().musicStaus);
+			Assert.True(SoundManager._instance.GetComponent<AudioSource>().mute);
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void AnotherCharacterIsSelectedSavedAndShownAtHome()
+	{
+		using (Game game = new Game())
+		{
+			game.Player().Run("click char_selection", "click CharacterTab", "click FemaleButton", "click NextButton", "click SelectCharButton", "wait 0.5");
+			Assert.Equal("Woman_char", GlobalVariables.GetInstance().selected_avatarName);
+			Assert.Equal("Woman_char", game.Saved("avatarName"));
+			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
+			Assert.Contains("Woman_char(Clone)", game.Show("HomeScape"));
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void TheHutUpgradesToTheNextTierAndAnAquariumWaitsForItsHut()
+	{
+		using (Game game = new Game())
+		{
+			game.Player();
+			UserDetails.GetInstance().coins = 20000;
+			game.Run("click char_selection", "click ShackTab", "click BuyButton");
+			Assert.Contains("Text: This Requires Shack_2 Please Purchase it First.", game.Show());
+			game.PressPopupButton().Run("wait 0.5");
+			Assert.Equal(1, UserDetails.GetInstance().lastBoughtAquariumNo);
+			Assert.Equal(20000, UserDetails.GetInstance().coins);
+
+			game.Run("click HutTab", "click UpgradeButton");
+			Assert.Contains("HutName: Lake Cabin", game.Show("UI_AvatarSelection/HutNAquarium/UpgradePanel"));
+			game.Run("click BuyButton", "click yesSure", "wait 0.5");
+			Assert.Equal(15000, UserDetails.GetInstance().coins);
+			Assert.Equal(2, UserDetails.GetInstance().lastBoughtHomeScapeNo);
+			Assert.Equal(10 + 100, UserDetails.GetInstance().xp);
+			Assert.Equal(50, UserDetails.GetInstance().reputation);
+			Assert.Equal("2", game.Saved("lastBoughtHomeScapeNo"));
+			Assert.Equal(4, GlobalVariables.GetInstance().maxMountFishCount);
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void AMountedBaitHangsOnTheHutWall()
+	{
+		using (Game game = new Game())
+		{
+			game.Player();
+			UserDetails.GetInstance().purchasedBaits += "3,3,";
+			game.Run("click lures_btn", "click Bait");
+			Assert.Contains("Name: Shrimp", game.Show("Canvas/MountScreen/MountItemsScrollRect/BaitList"));
+			game.Run("click Shrimp,Mount");
+			Assert.Contains("Capacity: 1/3", game.Show("Canvas/MountScreen/MarketItems/SubTabs/SelectedItems"));
+			game.Run("click CloseBtn", "wait 0.5");
+			Assert.Equal("Shrimp", UserDetails.GetInstance().mountedBaits);
+			Assert.Equal("Shrimp", game.Saved("mountedBaits"));
+			game.Launch();
+			Assert.Contains("Shrimp(Clone)", game.Show("HomeScape/Hut_1(Clone)/Items/Lures_1"));
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void PausingSchedulesTheEnergyReminderAndResumingWithdrawsItAndAddsTheTimeAway()
+	{
+		using (Game game = new Game())
+		{
+			game.Player();
+			UserDetails.GetInstance().playerEnergy = 4;
+			game.Run("pause");
+			Assert.Contains("LocalNotification 1 in 720 s: FishPro Extreme: Your energy is full, Lets start fishing.", game.log);
+			DateTime away = DateTime.Now.AddMinutes(-10);
+			PlayerPrefs.SetString("lastSessionEndTime", away.ToString());
+			game.log.Clear();
+			game.Run("resume");
+			Assert.Contains("LocalNotification 1 cancelled", game.log);
+			Assert.Equal(away.Day == DateTime.Now.Day ? 9f : 10f, UserDetails.GetInstance().playerEnergy);
+
+			game.Run("key Escape");
+			Assert.Contains("Text: Are you sure you want to quit?", game.Show());
+			game.Run("click Quit_Game");
+			Assert.True(game.host.Quit);
+			game.NoExceptions();
+		}
+	}
+}
