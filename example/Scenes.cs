@@ -101,6 +101,7 @@ public static class Scenes
 		cam.AddComponent<SimpleMovement>();
 		cam.AddComponent<TouchLogic>();
 		cam.AddComponent<CameraTranslate>();
+		Decorations(canvas);
 
 		Transform homescape = Root("HomeScape").transform;
 		Child(homescape, "scriptObj", true);
@@ -194,6 +195,25 @@ public static class Scenes
 		Toggles(screen, "CharNHutTabs/TabsLayout", "CharNHutTabs/TabsLayout/CharacterTab", "CharNHutTabs/TabsLayout/HutTab", "CharNHutTabs/TabsLayout/ShackTab");
 	}
 
+	/// <summary>What moves and sounds in the background, the log viewer and the push registration.</summary>
+	static void Decorations(Transform canvas)
+	{
+		BirdAnimation bird = Root("Pelican", typeof(SimpleMovement), typeof(BirdAnimation)).GetComponent<BirdAnimation>();
+		Child(bird.transform, "Pelican_geo", true, typeof(Animation));
+		bird.leftSidePoints = new List<Transform> { Child(Root("SkyLeft").transform, "Point", true) };
+		bird.rightSidePoints = new List<Transform> { Child(Root("SkyRight").transform, "Point", true) };
+		bird.rightSidePoints[0].position = new Vector3(60, 20, 50);
+		bird.leftSidePoints[0].position = new Vector3(-60, 20, 50);
+		bird.scaleValues = new List<Vector3> { Vector3.one };
+		Root("Water", typeof(MeshRenderer), typeof(Waves));
+		Root("Clouds", typeof(MeshRenderer), typeof(ScrollTexture));
+		Root("Plants", typeof(Animation), typeof(PlantAnimationCtrl));
+		Root("Windmill", typeof(Rotate));
+		Child(canvas, "LoadingPanel/Spinner", true, typeof(Rotate2D));
+		Root("Reporter", typeof(Reporter), typeof(ReporterGUI));
+		Root("PushNotification", typeof(MeldeLia.PrivadorPushNotification));
+	}
+
 	static void Settings(Transform canvas)
 	{
 		Transform settings = Child(canvas, "Settings", false, typeof(Settings));
@@ -218,6 +238,7 @@ public static class Scenes
 		Root("Terrain", typeof(Terrain));
 		Root("Directional light", typeof(Light));
 		Child(Root("AmbientSounds", typeof(AmbientSounds)).transform, "Sounds", true, typeof(AudioSource));
+		Decorations(canvas);
 
 		Transform inGame = Child(canvas, "InGame", false, typeof(InGameUI));
 		Buttons(inGame, "playerStandings", "InGame_homescape", "Tackle", "Tackle_bait", "Tackle_rod", "Utils_inventory", "Utils_settings",

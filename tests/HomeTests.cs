@@ -24,6 +24,15 @@ public class HomeTests
 			game.Run("click CloseBtn");
 			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
 
+			string server = Server.urlPrelink;
+			Server.urlPrelink = "http://127.0.0.1:1/gameAPI/v2/";
+			game.Run("click Settings", "click SFXBtn", "wait 0.5");
+			Assert.Contains("Text: Unable to send data to server. Please retry.", game.Show());
+			Assert.Equal("ON", game.Saved("sfxStatus"));
+			Server.urlPrelink = server;
+			game.Run("click UserDetails_Retry", "wait 0.5");
+			Assert.Equal("OFF", game.Saved("sfxStatus"));
+
 			game.Launch();
 			Assert.Equal("OFF", UserDetails.GetInstance().musicStaus);
 			Assert.True(SoundManager._instance.GetComponent<AudioSource>().mute);
@@ -67,6 +76,22 @@ public class HomeTests
 			Assert.Equal(50, UserDetails.GetInstance().reputation);
 			Assert.Equal("2", game.Saved("lastBoughtHomeScapeNo"));
 			Assert.Equal(4, GlobalVariables.GetInstance().maxMountFishCount);
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void TheNextHomeIsBoughtAndAnOwnedOneSelected()
+	{
+		using (Game game = new Game())
+		{
+			game.Player().Run("click Customization", "click hs_rightArrow", "wait 1", "click hs_buy", "click yesSure", "wait 1");
+			Assert.Equal(1000, UserDetails.GetInstance().coins);
+			Assert.Equal(2, UserDetails.GetInstance().lastBoughtHomeScapeNo);
+			Assert.Contains("Hut_2(Clone)", game.Show("HomeScape"));
+			game.Run("click Customization", "click hs_leftArrow", "wait 1", "click hs_select", "wait 0.5");
+			Assert.Equal(1, UserDetails.GetInstance().currentHomeScapeNo);
+			Assert.Equal("1", game.Saved("currentHomeScapeNo"));
 			game.NoExceptions();
 		}
 	}
