@@ -46,6 +46,7 @@ public sealed class Game : IDisposable
 				t.TypeInitializer?.Invoke(null, null);
 			}
 		log.Clear();
+		UnityEngine.Random.InitState(1);
 		host = new Host(Url, prefs, fbUser, log.Add);
 		Run("wait 2");
 		return this;

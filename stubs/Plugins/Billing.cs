@@ -8,20 +8,18 @@ namespace Prime31
 {
 	public class GooglePurchase
 	{
-		public string productId, orderId, packageName, purchaseToken;
+		public string productId;
 	}
 
 	public static class GoogleIABManager
 	{
 		public static event Action billingSupportedEvent;
-		public static event Action<string> billingNotSupportedEvent;
 		public static event Action<GooglePurchase> purchaseSucceededEvent;
 		public static event Action<string, int> purchaseFailedEvent;
 
 		internal static void Supported() { billingSupportedEvent?.Invoke(); }
 		internal static void Succeeded(GooglePurchase p) { purchaseSucceededEvent?.Invoke(p); }
 		internal static void Failed(string error, int response) { purchaseFailedEvent?.Invoke(error, response); }
-		internal static void Reset() { billingSupportedEvent = null; billingNotSupportedEvent = null; purchaseSucceededEvent = null; purchaseFailedEvent = null; }
 	}
 
 	public static class GoogleIAB
@@ -43,7 +41,7 @@ namespace Prime31
 			if (payNext)
 			{
 				payNext = false;
-				GoogleIABManager.Succeeded(new GooglePurchase { productId = sku, orderId = Guid.NewGuid().ToString("N") });
+				GoogleIABManager.Succeeded(new GooglePurchase { productId = sku });
 			}
 			else GoogleIABManager.Failed("Unable to buy item (response: 6:Error)", 6);
 		}

@@ -66,12 +66,10 @@ namespace Facebook.Unity
 			protected abstract FacebookGameObject FBGameObject { get; }
 		}
 
-		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get { return loggedIn; } }
 
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse)
 		{
-			IsInitialized = true;
 			loggedIn = false;
 			Debug.Log("FB.Init");
 			onInitComplete?.Invoke();

@@ -39,7 +39,6 @@ namespace SimpleJSON
 		}
 		public int AsInt { get { double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d); return (int)d; } }
 		public float AsFloat { get { float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f); return f; } }
-		public bool AsBool { get { bool.TryParse(Value, out bool b); return b || AsInt != 0; } }
 		public static implicit operator string(JSONNode node) { return node?.Value; }
 		public override string ToString() { return Value ?? ""; }
 	}
@@ -95,7 +94,6 @@ public class JSONObject
 	public int Count { get { return list.Count; } }
 	public JSONObject this[int index] { get { return list[index]; } }
 	public JSONObject GetField(string name) { int i = keys.IndexOf(name); return i < 0 ? null : list[i]; }
-	public bool HasField(string name) { return keys.Contains(name); }
 }
 
 namespace MiniJSON
@@ -103,22 +101,5 @@ namespace MiniJSON
 	public static class Json
 	{
 		public static string Serialize(object value) { return JsonSerializer.Serialize(value); }
-		public static object Deserialize(string json)
-		{
-			using (JsonDocument doc = JsonDocument.Parse(json)) return Convert(doc.RootElement);
-		}
-		static object Convert(JsonElement e)
-		{
-			switch (e.ValueKind)
-			{
-				case JsonValueKind.Object: return e.EnumerateObject().ToDictionary(p => p.Name, p => Convert(p.Value));
-				case JsonValueKind.Array: return e.EnumerateArray().Select(Convert).ToList();
-				case JsonValueKind.String: return e.GetString();
-				case JsonValueKind.Number: return e.TryGetInt64(out long l) ? (object)l : e.GetDouble();
-				case JsonValueKind.True: return true;
-				case JsonValueKind.False: return false;
-				default: return null;
-			}
-		}
 	}
 }

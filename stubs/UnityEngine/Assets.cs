@@ -19,12 +19,8 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		public int width = 4, height = 4;
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
 
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture2D : Texture
@@ -36,13 +32,9 @@ namespace UnityEngine
 		public void ReadPixels(Rect source, int x, int y) { }
 		public void ReadPixels(Rect source, int x, int y, bool mipmaps) { }
 		public void Apply() { }
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public byte[] EncodeToPNG() { return new byte[0]; }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 	}
 
-	public class RenderTexture : Texture { }
 
 	public class Sprite : Object
 	{
@@ -53,14 +45,10 @@ namespace UnityEngine
 	}
 
 	public class Font : Object { }
-	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public int[] triangles = new int[0];
-		public void RecalculateNormals() { }
-		public void RecalculateBounds() { }
 	}
 
 	public class Material : Object
@@ -68,18 +56,14 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
-		public Shader shader;
+		
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public Material() { }
-		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }
 		public void SetTexture(string prop, Texture t) { if (prop == "_MainTex") mainTexture = t; else values[prop] = t; }
 		public Texture GetTexture(string prop) { return prop == "_MainTex" ? mainTexture : values.TryGetValue(prop, out object v) ? v as Texture : null; }
 		public void SetColor(string prop, Color c) { if (prop == "_Color") color = c; else values[prop] = c; }
-		public void SetFloat(string prop, float f) { values[prop] = f; }
 		public void SetTextureOffset(string prop, Vector2 o) { if (prop == "_MainTex") mainTextureOffset = o; else values[prop + "Offset"] = o; }
-		public Vector2 GetTextureOffset(string prop) { return prop == "_MainTex" ? mainTextureOffset : values.TryGetValue(prop + "Offset", out object v) ? (Vector2)v : Vector2.zero; }
-		public void SetTextureScale(string prop, Vector2 s) { if (prop == "_MainTex") mainTextureScale = s; }
 	}
 
 	public class Renderer : Component
@@ -87,24 +71,14 @@ namespace UnityEngine
 		Material mat;
 		public bool enabled = true;
 		public Material material { get { return mat ?? (mat = new Material { name = name }); } set { mat = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
 		public bool isVisible { get { return gameObject.activeInHierarchy; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public int sortingOrder;
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
-	public class LineRenderer : Renderer
-	{
-		public void SetVertexCount(int count) { }
-		public void SetPosition(int index, Vector3 position) { }
-		public void SetWidth(float start, float end) { }
-	}
-	public class MeshFilter : Component { public Mesh mesh = new Mesh(); public Mesh sharedMesh { get { return mesh; } set { mesh = value; } } }
 	public class Terrain : Behaviour { public float heightmapPixelError = 5; }
-	public class Light : Behaviour { public float intensity = 1; public Color color = Color.white; }
+	public class Light : Behaviour { }
 
 	public class TextMesh : Component
 	{
@@ -113,35 +87,21 @@ namespace UnityEngine
 		public int fontSize;
 		public Font font;
 		public TextAnchor anchor;
-		public float characterSize = 1;
 	}
 
-	public class GUITexture : Behaviour
-	{
-		public Texture texture;
-		public Color color = Color.white;
-		public Rect pixelInset;
-		public bool HitTest(Vector3 screenPosition) { return false; }
-	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public Color backgroundColor;
-		public int cullingMask = -1;
-		public CameraClearFlags clearFlags;
-		public RenderTexture targetTexture;
 
-		public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
+		public static Camera main { get { return allCameras.FirstOrDefault(c => c.tag == "MainCamera"); } }
 		public static Camera[] allCameras
 		{
 			get { return PlayerLoop.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c.enabled && !c.destroyed).OrderBy(c => c.depth).ToArray(); }
 		}
-		public static int allCamerasCount { get { return allCameras.Length; } }
 		public float aspect { get { return Screen.width * rect.width / (Screen.height * rect.height); } }
 
 		float HalfHeight(float z) { return orthographic ? orthographicSize : Math.Abs(z) * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2); }
@@ -153,14 +113,6 @@ namespace UnityEngine
 		}
 		public Vector3 ScreenToWorldPoint(Vector3 p) { return ViewportToWorldPoint(ScreenToViewportPoint(p)); }
 		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-		public Vector3 WorldToViewportPoint(Vector3 p)
-		{
-			Transform t = transform;
-			Vector3 d = p - t.position;
-			float z = Vector3.Dot(d, t.forward), h = HalfHeight(z), w = h * aspect;
-			return new Vector3(Vector3.Dot(d, t.right) / (2 * w) + 0.5f, Vector3.Dot(d, t.up) / (2 * h) + 0.5f, z);
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 		public Ray ScreenPointToRay(Vector3 p)
 		{
 			Vector3 near = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
@@ -181,7 +133,6 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float d) { return origin + direction * d; }
 	}
 
 	public struct RaycastHit
@@ -202,21 +153,10 @@ namespace UnityEngine
 
 	public class Collider : Component { public bool enabled = true, isTrigger; }
 	public class BoxCollider : Collider { public Vector3 size = Vector3.one, center; }
-	public class SphereCollider : Collider { public float radius = 0.5f; }
 	public struct ContactPoint { public Vector3 point, normal; }
 	public class Collision { public Collider collider; public ContactPoint[] contacts = new ContactPoint[0]; public GameObject gameObject { get { return collider?.gameObject; } } public Transform transform { get { return collider?.transform; } } }
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
-	public class Rigidbody : Component
-	{
-		public Vector3 velocity, angularVelocity;
-		public bool isKinematic, useGravity = true;
-		public float mass = 1, drag;
-		public void AddForce(Vector3 f) { velocity += f / mass * Time.deltaTime; }
-		public void AddForce(Vector3 f, ForceMode mode) { velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? f / (mode == ForceMode.Impulse ? mass : 1) : f / mass * Time.deltaTime; }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-	}
 
 	public class AudioClip : Object { public float length = 1f; }
 
@@ -224,22 +164,16 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1, pitch = 1, time;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop, mute;
 		float startedAt = -1;
 		public bool isPlaying { get { return startedAt >= 0 && (loop || Time.time - startedAt < (clip == null ? 0 : clip.length)); } }
 		public void Play() { startedAt = Time.time; }
 		public void Stop() { startedAt = -1; }
 		public void Pause() { startedAt = -1; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volume) { }
-		public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
 	}
 
-	public class AudioListener : Behaviour { public static float volume = 1; public static bool pause; }
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
 	public class AnimationClip : Object { public float length = 1f; public WrapMode wrapMode; }
 
@@ -292,16 +226,10 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && Playing(s); }
 		public bool Play() { return Play(clip != null ? clip.name : "default"); }
 		public bool Play(string name) { anyPlayed = true; foreach (AnimationState s in states.Values) s.startedAt = -1; this[name].startedAt = Time.time; this[name].enabled = true; return true; }
-		public bool Play(string name, PlayMode mode) { return Play(name); }
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fade) { Play(name); }
-		public void CrossFade(string name, float fade, PlayMode mode) { Play(name); }
-		public void Blend(string name, float weight = 1, float fade = 0.3f) { this[name].startedAt = Time.time; }
 		public void Stop() { foreach (AnimationState s in states.Values) s.startedAt = -1; }
 		public void Stop(string name) { this[name].startedAt = -1; }
-		public void Sample() { }
-		public void AddClip(AnimationClip c, string name) { this[name].clip = c; }
-		public AnimationClip GetClip(string name) { return this[name].clip; }
 		public IEnumerator GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
 	}
 
@@ -311,20 +239,8 @@ namespace UnityEngine
 		public float speed = 1;
 		internal override void Copied() { parameters = new Dictionary<string, object>(); }
 		public void SetBool(string name, bool v) { parameters[name] = v; }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-		public void SetTrigger(string name) { parameters[name] = true; }
-		public void SetFloat(string name, float v) { parameters[name] = v; }
-		public void SetInteger(string name, int v) { parameters[name] = v; }
-		public void Play(string state) { parameters["state"] = state; }
 	}
 
-	public class ParticleSystem : Component
-	{
-		public bool isPlaying;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-	}
 
-	public class ParticleEmitter : Component { public bool emit; }
-	public class ParticleAnimator : Component { public bool autodestruct; public Color[] colorAnimation = new Color[5]; }
+	public class ParticleAnimator : Component { public Color[] colorAnimation = new Color[5]; }
 }

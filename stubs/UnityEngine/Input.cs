@@ -11,7 +11,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public float deltaTime;
 		public int tapCount;
@@ -22,8 +21,6 @@ namespace UnityEngine
 	{
 		public bool enabled;
 		public Vector3 gravity { get { return Input.acceleration; } }
-		public Vector3 userAcceleration;
-		public Quaternion attitude = Quaternion.identity;
 	}
 
 	public static class Input
@@ -34,7 +31,6 @@ namespace UnityEngine
 		static readonly Queue<bool> mouseQueue = new Queue<bool>();
 		public static Vector3 acceleration = new Vector3(0, -1, 0);
 		public static Gyroscope gyro = new Gyroscope();
-		public static bool multiTouchEnabled;
 
 		internal static void Reset()
 		{
@@ -45,9 +41,7 @@ namespace UnityEngine
 		/// <summary>The host moves the mouse (screen pixels, origin bottom left) and presses or releases it.
 		/// Each change takes a frame of its own.</summary>
 		public static void SetMouse(Vector3 position, bool held) { mouse = position; mouseQueue.Enqueue(held); }
-		public static void MoveMouse(Vector3 position) { mouse = position; }
 		public static void PressKey(KeyCode key) { keysNext.Add(key); }
-		public static bool Pending { get { return mouseQueue.Count > 0; } }
 
 		internal static void BeginFrame()
 		{
@@ -75,9 +69,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseHeld && !mouseWasHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !mouseHeld && mouseWasHeld; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool anyKeyDown { get { return keysDown.Count > 0 || GetMouseButtonDown(0); } }
 
 		public static int touchCount { get { return mouseHeld || mouseWasHeld ? 1 : 0; } }
 		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
@@ -96,61 +87,37 @@ namespace UnityEngine
 		public EventType type = EventType.Layout;
 		public Vector2 mousePosition, delta;
 		public KeyCode keyCode;
-		public int button, clickCount = 1;
-		public bool isMouse { get { return type == EventType.MouseDown || type == EventType.MouseUp || type == EventType.MouseDrag; } }
+		public int button;
 		public void Use() { type = EventType.Used; }
 	}
 
 	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
-	public enum TextClipping { Overflow = 0, Clip = 1 }
 
-	public class GUIStyleState { public Color textColor = Color.white; public Texture2D background; }
+	public class GUIStyleState { public Texture2D background; }
 
 	public class GUIStyle
 	{
 		public Font font;
 		public int fontSize;
-		public FontStyle fontStyle;
 		public TextAnchor alignment;
-		public bool wordWrap, richText;
-		public TextClipping clipping;
-		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
-		public RectOffset padding = new RectOffset(), margin = new RectOffset(), border = new RectOffset();
+		public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState();
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap; }
-		public static GUIStyle none { get { return new GUIStyle(); } }
-		public Vector2 CalcSize(GUIContent c) { return new Vector2((c.text ?? "").Length * Math.Max(fontSize, 12) * 0.6f, Math.Max(fontSize, 12) * 1.2f); }
+		public GUIStyle(GUIStyle other)
+		{
+			font = other.font; fontSize = other.fontSize; alignment = other.alignment;
+			normal.background = other.normal.background; hover.background = other.hover.background; active.background = other.active.background;
+		}
 	}
-
-	public class RectOffset { public int left, right, top, bottom; public RectOffset() { } public RectOffset(int l, int r, int t, int b) { left = l; right = r; top = t; bottom = b; } }
-
-	public class GUIContent
-	{
-		public string text = "";
-		public Texture image;
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-	}
-
-	public class GUISkin : Object { public GUIStyle label = new GUIStyle(), button = new GUIStyle(), box = new GUIStyle(), textField = new GUIStyle(); }
 
 	public static class GUI
 	{
-		public static Color color = Color.white, backgroundColor = Color.white, contentColor = Color.white;
+		public static Color color = Color.white;
 		public static Matrix4x4 matrix = Matrix4x4.identity;
-		public static int depth;
-		public static bool enabled = true, changed;
-		public static GUISkin skin = new GUISkin();
 
 		static bool Clicked(Rect r)
 		{
 			Event e = Event.current;
-			if (e == null || e.type != EventType.MouseUp || !enabled) return false;
-			return r.Contains(GUIPoint(e.mousePosition));
+			return e != null && e.type == EventType.MouseUp && r.Contains(GUIPoint(e.mousePosition));
 		}
 		/// <summary>The mouse in the rect's space, through the inverse of GUI.matrix (its scale and offset).</summary>
 		static Vector2 GUIPoint(Vector2 p)
@@ -159,39 +126,21 @@ namespace UnityEngine
 			return new Vector2(x.x == 0 ? p.x : (p.x - o.x) / x.x, y.y == 0 ? p.y : (p.y - o.y) / y.y);
 		}
 
-		public static bool Button(Rect r, string text) { return Clicked(r); }
 		public static bool Button(Rect r, string text, GUIStyle style) { return Clicked(r); }
-		public static bool Button(Rect r, Texture image) { return Clicked(r); }
-		public static bool Button(Rect r, Texture image, GUIStyle style) { return Clicked(r); }
-		public static bool Button(Rect r, GUIContent content) { return Clicked(r); }
-		public static bool Button(Rect r, GUIContent content, GUIStyle style) { return Clicked(r); }
 		public static void Label(Rect r, string text) { }
-		public static void Label(Rect r, string text, GUIStyle style) { }
-		public static void Label(Rect r, GUIContent content, GUIStyle style) { }
-		public static void Label(Rect r, Texture image) { }
-		public static void Box(Rect r, string text) { }
-		public static void Box(Rect r, string text, GUIStyle style) { }
 		public static void DrawTexture(Rect r, Texture t) { }
-		public static void DrawTexture(Rect r, Texture t, ScaleMode mode) { }
-		public static void DrawTexture(Rect r, Texture t, ScaleMode mode, bool alphaBlend) { }
 		public static void DrawTextureWithTexCoords(Rect r, Texture t, Rect coords) { }
-		public static void DrawTextureWithTexCoords(Rect r, Texture t, Rect coords, bool alphaBlend) { }
-		public static string TextField(Rect r, string text) { return text; }
 		public static string TextField(Rect r, string text, GUIStyle style) { return text; }
-		public static string TextField(Rect r, string text, int maxLength, GUIStyle style) { return text; }
-		public static string PasswordField(Rect r, string text, char mask) { return text; }
-		public static string PasswordField(Rect r, string text, char mask, GUIStyle style) { return text; }
 		public static string PasswordField(Rect r, string text, char mask, int maxLength, GUIStyle style) { return text; }
-		public static void BeginGroup(Rect r) { }
-		public static void EndGroup() { }
 	}
 
-	public static class GUILayout
+	public static class GUIUtility
 	{
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		/// <summary>Turns the GUI matrix about the pivot, as the engine does before drawing.</summary>
+		public static void RotateAroundPivot(float angle, Vector2 pivot)
+		{
+			Vector3 p = new Vector3(pivot.x, pivot.y, 0);
+			GUI.matrix = Matrix4x4.TRS(p, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
+		}
 	}
-
-	public class GUILayoutOption { }
-	public static class GUIUtility { public static void RotateAroundPivot(float angle, Vector2 pivot) { } }
 }

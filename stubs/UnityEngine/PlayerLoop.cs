@@ -49,7 +49,6 @@ namespace UnityEngine
 		public static void Start(string scene)
 		{
 			Application.loadedLevel = Array.IndexOf(scenes, scene);
-			Application.loadedLevelName = scene;
 			sceneBuilder?.Invoke(scene);
 		}
 
@@ -223,7 +222,6 @@ namespace UnityEngine
 				pendingLevel = null;
 				foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.keep).ToArray()) DestroyNow(g);
 				Application.loadedLevel = Array.IndexOf(scenes, level);
-				Application.loadedLevelName = level;
 				sceneBuilder?.Invoke(level);
 				Broadcast("OnLevelWasLoaded", Application.loadedLevel);
 			}

@@ -11,15 +11,15 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float timeScale = 1f;
-		public static float time, deltaTime, realtimeSinceStartup, unscaledTime, unscaledDeltaTime, timeSinceLevelLoad;
+		public static float time, deltaTime, realtimeSinceStartup, unscaledTime, unscaledDeltaTime;
 		public static int frameCount;
-		internal static void Reset() { timeScale = 1; time = deltaTime = realtimeSinceStartup = unscaledTime = unscaledDeltaTime = timeSinceLevelLoad = 0; frameCount = 0; }
+		internal static void Reset() { timeScale = 1; time = deltaTime = realtimeSinceStartup = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; }
 		internal static void Advance()
 		{
 			frameCount++;
 			unscaledDeltaTime = PlayerLoop.frameTime;
 			deltaTime = PlayerLoop.frameTime * timeScale;
-			time += deltaTime; timeSinceLevelLoad += deltaTime;
+			time += deltaTime;
 			unscaledTime += unscaledDeltaTime; realtimeSinceStartup = unscaledTime;
 		}
 	}
@@ -31,54 +31,39 @@ namespace UnityEngine
 		public static bool isDebugBuild = false;
 		static void Write(string message, LogType type) { sink?.Invoke(message, type); Application.Logged(message, type); }
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString(), LogType.Log); }
-		public static void LogWarning(object message) { Write("Warning: " + message, LogType.Warning); }
 		public static void LogError(object message) { Write("Error: " + message, LogType.Error); }
-		public static void LogException(Exception e) { PlayerLoop.LogException(e); }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 		public static void DrawLine(Vector3 a, Vector3 b) { }
 	}
 
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-	public enum RuntimePlatform { Android = 11, IPhonePlayer = 8, WindowsEditor = 7 }
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application
 	{
 		public static int loadedLevel;
-		public static string loadedLevelName = "";
 		public static bool isEditor = false;
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int targetFrameRate = 30;
-		public static string persistentDataPath = Path.GetTempPath();
-		public static bool runInBackground;
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
 		internal static void Logged(string message, LogType type) { logMessageReceived?.Invoke(message, "", type); }
 		public static void LoadLevel(string name) { PlayerLoop.LoadLevel(name); }
 		public static void LoadLevel(int index) { PlayerLoop.LoadLevel(PlayerLoop.scenes[index]); }
 		public static void Quit() { PlayerLoop.quit = true; Debug.Log("Application.Quit"); }
-		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
-		public static void CaptureScreenshot(string file) { Debug.Log("Application.CaptureScreenshot " + file); }
 	}
 
 	public static class Screen
 	{
 		public static int width = 768, height = 1024;
-		public static bool fullScreen = true;
-		public static int sleepTimeout;
-		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
 	}
 
-	public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 
-	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Random
 	{
 		static System.Random random = new System.Random(1);
-		/// <summary>The seed, for repeatable runs.</summary>
 		public static void InitState(int seed) { random = new System.Random(seed); }
+		/// <summary>The seed, for repeatable runs.</summary>
 		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
 		public static float value { get { return (float)random.NextDouble(); } }
@@ -106,14 +91,10 @@ namespace UnityEngine
 		static void Set(string key, string value) { Values[key] = value; Save(); }
 		public static void Save() { File.WriteAllText(path, JsonSerializer.Serialize(Values)); }
 		public static int GetInt(string key, int def = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : def; }
-		public static float GetFloat(string key, float def = 0) { return Values.TryGetValue(key, out string v) && float.TryParse(v, out float f) ? f : def; }
 		public static string GetString(string key, string def = "") { return Values.TryGetValue(key, out string v) ? v : def; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R")); }
 		public static void SetString(string key, string value) { Set(key, value); }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public static class SystemInfo
@@ -127,7 +108,6 @@ namespace UnityEngine
 				return id;
 			}
 		}
-		public static string deviceModel = "StandIn";
 	}
 
 	public static class Resources
@@ -160,7 +140,6 @@ namespace UnityEngine
 			return o;
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-		public static void UnloadUnusedAssets() { }
 
 		static string File(string path)
 		{

@@ -13,9 +13,7 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
 		public void Invoke()
 		{
 			foreach (UnityAction a in listeners.ToArray())
@@ -29,7 +27,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T0 arg)
 		{
@@ -50,9 +47,6 @@ namespace UnityEngine.EventSystems
 		public static EventSystem current;
 		public GameObject currentSelectedGameObject;
 		void Awake() { current = this; }
-		public void SetSelectedGameObject(GameObject g) { currentSelectedGameObject = g; }
-		public bool IsPointerOverGameObject() { return false; }
-		public bool IsPointerOverGameObject(int pointerId) { return false; }
 	}
 }
 
@@ -65,40 +59,26 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public Material material;
-		public bool raycastTarget = true;
-		public RectTransform rectTransform { get { return (RectTransform)transform; } }
 	}
 
-	public class MaskableGraphic : Graphic { }
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		public string text = "";
-		public int fontSize = 14;
-		public Font font;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
-		public bool supportRichText = true;
 	}
 
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-		public Sprite sprite, overrideSprite;
+		public Sprite sprite;
 		public float fillAmount = 1;
 		public Type type;
-		public bool preserveAspect;
-		public void SetNativeSize() { }
 	}
 
-	public class RawImage : MaskableGraphic { public Texture texture; public Rect uvRect = new Rect(0, 0, 1, 1); }
 
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
-		public Graphic targetGraphic;
-		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-		public void Select() { if (EventSystem.current != null) EventSystem.current.currentSelectedGameObject = gameObject; }
 	}
 
 	public class Button : Selectable
@@ -116,9 +96,6 @@ namespace UnityEngine.UI
 		internal List<Toggle> toggles = new List<Toggle>();
 		internal override void Copied() { toggles = new List<Toggle>(); }
 		internal void Switched(Toggle on) { foreach (Toggle t in toggles.ToArray()) if (t != on && t.isOn) t.isOn = false; }
-		public void SetAllTogglesOff() { bool a = allowSwitchOff; allowSwitchOff = true; foreach (Toggle t in toggles.ToArray()) t.isOn = false; allowSwitchOff = a; }
-		public bool AnyTogglesOn() { return toggles.Any(t => t.isOn); }
-		public IEnumerable<Toggle> ActiveToggles() { return toggles.Where(t => t.isOn); }
 		public void RegisterToggle(Toggle t) { if (!toggles.Contains(t)) toggles.Add(t); }
 		public void UnregisterToggle(Toggle t) { toggles.Remove(t); }
 	}
@@ -127,7 +104,6 @@ namespace UnityEngine.UI
 	{
 		public class ToggleEvent : UnityEvent<bool> { }
 		public ToggleEvent onValueChanged = new ToggleEvent();
-		public Graphic graphic;
 		[SerializeField] bool m_IsOn;
 		[SerializeField] ToggleGroup m_Group;
 		internal override void Copied() { onValueChanged = new ToggleEvent(); m_Group?.RegisterToggle(this); }
@@ -159,59 +135,24 @@ namespace UnityEngine.UI
 	public class ScrollRect : UIBehaviour
 	{
 		public RectTransform content;
-		public bool horizontal, vertical = true;
-		public float horizontalNormalizedPosition, verticalNormalizedPosition = 1;
-		public Vector2 normalizedPosition { get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); } set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; } }
-		public Vector2 velocity;
-		public void StopMovement() { velocity = Vector2.zero; }
 	}
 
 	public class InputField : Selectable
 	{
-		public class SubmitEvent : UnityEvent<string> { }
-		public class OnChangeEvent : UnityEvent<string> { }
-		[SerializeField] string m_Text = "";
-		public SubmitEvent onEndEdit = new SubmitEvent();
-		public OnChangeEvent onValueChanged = new OnChangeEvent();
-		internal override void Copied() { onEndEdit = new SubmitEvent(); onValueChanged = new OnChangeEvent(); }
-		public Text textComponent;
-		public int characterLimit;
-		public string text { get { return m_Text; } set { if (m_Text == value) return; m_Text = value ?? ""; onValueChanged.Invoke(m_Text); } }
-		public bool isFocused;
-		public void ActivateInputField() { isFocused = true; }
-		public void DeactivateInputField() { isFocused = false; }
+		public string text = "";
 	}
 
-	public class Shadow : UIBehaviour { public Color effectColor = Color.black; public Vector2 effectDistance = new Vector2(1, -1); }
-	public class Outline : Shadow { }
-	public class LayoutElement : UIBehaviour { public float preferredWidth, preferredHeight; }
-	public class CanvasScaler : UIBehaviour { }
-	public class GridLayoutGroup : UIBehaviour { public Vector2 cellSize, spacing; }
-}
-
-namespace UnityEngine
-{
-	public class Canvas : Behaviour { public int sortingOrder; public bool overrideSorting; }
-	public class CanvasGroup : Behaviour { public float alpha = 1; public bool interactable = true, blocksRaycasts = true; }
+	public class Outline : UIBehaviour { }
 }
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name;
-		public int buildIndex;
-	}
-
-	public static class SceneManager
-	{
-		public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName, buildIndex = Application.loadedLevel }; }
-		public static void LoadScene(string name) { Application.LoadLevel(name); }
-		public static void LoadScene(int index) { Application.LoadLevel(index); }
-	}
+	// The game names the namespace only.
+	public struct Scene { }
 }
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface ILocalUser { string id { get; } string userName { get; } bool authenticated { get; } }
+	// GameFriends names the namespace only.
+	public interface ILocalUser { }
 }

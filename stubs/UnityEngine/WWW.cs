@@ -58,7 +58,6 @@ namespace UnityEngine
 		public byte[] bytes { get { return isDone ? data : new byte[0]; } }
 		public float progress { get { return isDone ? 1 : 0; } }
 		public Texture2D texture { get { return new Texture2D(4, 4) { name = url }; } }
-		public void LoadImageIntoTexture(Texture2D t) { }
 		public void Dispose() { }
 
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
