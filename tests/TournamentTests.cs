@@ -69,4 +69,20 @@ public class TournamentTests
 			game.NoExceptions();
 		}
 	}
+
+	[Fact]
+	public void ALostConnectionInATournamentOffersTheWayHome()
+	{
+		using (Game game = new Game())
+		{
+			game.Player().Run("click Tournament", "wait 0.5", "click 0_Join", "wait 2");
+			UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
+			game.Run("wait 61");
+			Assert.Contains("Text: CONNECTION LOST |  TRY AGAIN LATER", game.Show());
+			game.PressPopupButton().Run("wait 2");
+			Assert.Equal(0, UnityEngine.Application.loadedLevel);
+			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
+			game.NoExceptions();
+		}
+	}
 }

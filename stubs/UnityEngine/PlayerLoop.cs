@@ -43,6 +43,7 @@ namespace UnityEngine
 			objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); exceptions.Clear();
 			pendingLevel = null; quit = false;
 			Time.Reset(); Input.Reset();
+			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 
 		/// <summary>Loads the first scene, as the engine does at start.</summary>
