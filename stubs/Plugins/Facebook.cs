@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): sign-in is a service that is not rebuilt.
-// Login answers the user set by the host (FB.user and FB.accessToken), or a cancelled result when none
+// Login answers the user set by the host (FB.user) with a token of its own, or a cancelled result when none
 // is set; FeedShare, API and AppRequest answer a result echoing the request.
 using System;
 using System.Collections.Generic;
@@ -17,7 +17,6 @@ namespace Facebook.Unity
 	{
 		string Error { get; }
 		string RawResult { get; }
-		bool Cancelled { get; }
 	}
 
 	public interface ILoginResult : IResult { }
@@ -31,9 +30,8 @@ namespace Facebook.Unity
 		public const string ExpirationTimestampKey = "expiration_timestamp";
 		public const string PermissionsKey = "permissions";
 		public const string AccessTokenKey = "access_token";
-		public string Error { get; internal set; }
+		public string Error { get { return null; } }
 		public string RawResult { get; internal set; }
-		public bool Cancelled { get; internal set; }
 	}
 
 	public static class Utilities
@@ -58,7 +56,7 @@ namespace Facebook.Unity
 	public static class FB
 	{
 		/// <summary>The signed-in user of the stand-in, a setting of the host; empty means the login is cancelled.</summary>
-		public static string user = "", accessToken = "";
+		public static string user = "";
 		static bool loggedIn;
 
 		public abstract class CompiledFacebookLoader : MonoBehaviour
@@ -78,10 +76,10 @@ namespace Facebook.Unity
 		static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			LoginResult r = new LoginResult();
-			if (string.IsNullOrEmpty(user)) { r.Cancelled = true; r.RawResult = "{\"cancelled\":true}"; loggedIn = false; }
+			if (string.IsNullOrEmpty(user)) { r.RawResult = "{\"cancelled\":true}"; loggedIn = false; }
 			else
 			{
-				string token = string.IsNullOrEmpty(accessToken) ? "token" + user : accessToken;
+				string token = "token" + user;
 				r.RawResult = MiniJSON.Json.Serialize(new Dictionary<string, object> { { LoginResult.UserIdKey, user }, { LoginResult.AccessTokenKey, token }, { LoginResult.PermissionsKey, string.Join(",", permissions) } });
 				loggedIn = true;
 			}
@@ -93,10 +91,8 @@ namespace Facebook.Unity
 
 		static void Echo<T>(string what, Dictionary<string, object> request, FacebookDelegate<T> callback) where T : IResult
 		{
-			LoginResult r = new LoginResult();
-			if (!loggedIn) r.Error = "not logged in";
-			else r.RawResult = MiniJSON.Json.Serialize(request);
-			Debug.Log("FB." + what + " " + (r.Error ?? r.RawResult));
+			LoginResult r = new LoginResult { RawResult = MiniJSON.Json.Serialize(request) };
+			Debug.Log("FB." + what + " " + r.RawResult);
 			callback?.Invoke((T)(object)r);
 		}
 
