@@ -90,10 +90,13 @@ public class Host
 		GameManager.GetInstance().OnClick(name);
 	}
 
+	/// <summary>Prints what is there; a path that names nothing prints nothing and makes nothing.</summary>
 	void Show(string path)
 	{
-		Transform root = path == "" ? GameObject.Find("Canvas").transform : GameObject.Find(path).transform;
-		Print(root, "");
+		string[] parts = (path == "" ? "Canvas" : path).Split('/');
+		Transform t = Active<Transform>().FirstOrDefault(r => r.parent == null && r.name == parts[0]);
+		for (int i = 1; i < parts.Length && t != null; i++) t = t.Cast<Transform>().FirstOrDefault(c => c.name == parts[i]);
+		if (t != null) Print(t, "");
 	}
 
 	void Print(Transform t, string indent)

@@ -226,7 +226,8 @@ public class GameServer : IDisposable
 	string JoinTournament(Player p, XElement t)
 	{
 		if (p == null || t == null || !Running(t)) return "false";
-		int level = p.Int("level");
+		// A player with nothing saved yet is at the first level.
+		int level = Math.Max(1, p.Int("level"));
 		if (level < (int)t.Attribute("minLevel") || level > (int)t.Attribute("maxLevel")) return "false";
 		p.tournaments.Add((int)t.Attribute("tid"));
 		return "true";
