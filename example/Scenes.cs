@@ -58,13 +58,18 @@ public static class Scenes
 		foreach (string path in paths) parent.FindChild(path).gameObject.AddComponent<Toggle>().group = toggleGroup;
 	}
 
-	static void Cameras(string mainName)
+	/// <summary>The main camera and the two orthographic ones the screens use, in depth order.</summary>
+	static GameObject Cameras()
 	{
-		GameObject main = Root(mainName, typeof(Camera), typeof(Animation));
+		GameObject main = Root("Main Camera", typeof(Camera), typeof(Animation));
 		main.tag = "MainCamera";
-		Root("CharacterCamera", typeof(Camera)).GetComponent<Camera>().depth = 1;
-		Root("ScrollCamera", typeof(Camera)).GetComponent<Camera>().depth = 2;
-		foreach (GameObject root in roots) if (root.GetComponent<Camera>() != null && root != main) root.GetComponent<Camera>().orthographic = true;
+		for (int depth = 1; depth <= 2; depth++)
+		{
+			Camera camera = Root(depth == 1 ? "CharacterCamera" : "ScrollCamera", typeof(Camera)).GetComponent<Camera>();
+			camera.depth = depth;
+			camera.orthographic = true;
+		}
+		return main;
 	}
 
 	/// <summary>The objects that live through scene loads; each scene carries them, and the copies
@@ -96,8 +101,7 @@ public static class Scenes
 	static void Home()
 	{
 		Transform canvas = Managers();
-		Cameras("Main Camera");
-		GameObject cam = GameObject.Find("Main Camera");
+		GameObject cam = Cameras();
 		cam.AddComponent<SimpleMovement>();
 		cam.AddComponent<TouchLogic>();
 		cam.AddComponent<CameraTranslate>();
@@ -223,8 +227,7 @@ public static class Scenes
 	static void Spot()
 	{
 		Transform canvas = Managers();
-		Cameras("Main Camera");
-		GameObject cam = GameObject.Find("Main Camera");
+		GameObject cam = Cameras();
 		Transform rod = Child(cam.transform, "FishingRod", false);
 		Child(rod, "Fp@Casting_max_01", true, typeof(Animation), typeof(RodMovement));
 		Child(cam.transform, "fishCatchPt", true);
