@@ -118,7 +118,11 @@ public static class Scenes
 		homeUI.promoCodePanel.transform.FindChild("InputField").gameObject.AddComponent<InputField>();
 		Button promo = homeUI.promoCodePanel.transform.FindChild("PromoCodeEntered").gameObject.AddComponent<Button>();
 		promo.onClick.AddListener(homeUI.PromoCodeEntered);
+		Button closePromo = homeUI.promoCodePanel.transform.FindChild("ClosePromoCodePanel").gameObject.AddComponent<Button>();
+		closePromo.onClick.AddListener(homeUI.ClosePromoCodePanel);
 		homeUI.promoCodeMessage = Child(canvas, "PromoCodeMessage", false).gameObject;
+		Button closeMessage = homeUI.promoCodeMessage.transform.FindChild("ClosePromoCodeMessage").gameObject.AddComponent<Button>();
+		closeMessage.onClick.AddListener(homeUI.ClosePromoCodeMessage);
 		Buttons(home, "ScreenShot", "Promo_code", "Aquarium", "Friends", "GoFishing", "Misc_gifts", "Leaderboard", "Customization",
 			"Utils_inventory", "Settings", "Store", "Stats", "Tournament", "char_selection", "HelpBtn", "MailBox", "Coins", "Energy",
 			"Quest", "rods_btn", "lures_btn", "mount_fishes_btn", "trophies_btn", "antique_lures_btn", "zoom_btn");

@@ -90,6 +90,8 @@ public class SocialTests
 			Assert.Contains("Text: Code Has Been Expired.", game.Show("Canvas/PromoCodeMessage"));
 			game.Run("type NOSUCHCODE", "click PromoCodeEntered", "wait 0.5");
 			Assert.Contains("Text: Invalid Code Entered.", game.Show("Canvas/PromoCodeMessage"));
+			game.Run("click ClosePromoCodeMessage", "click ClosePromoCodePanel");
+			Assert.False(Server.instance.isPromoCodePanelVisible);
 			Assert.Equal(coins + 500, UserDetails.GetInstance().coins);
 			game.NoExceptions();
 		}
