@@ -84,7 +84,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfFlag; } }
 		public bool activeInHierarchy { get { return !destroyed && !asset && activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value)
 		{
 			if (destroyed || activeSelfFlag == value) return;
@@ -92,7 +91,6 @@ namespace UnityEngine
 			activeSelfFlag = value;
 			if (was != activeInHierarchy) PlayerLoop.ActivationChanged(this, value);
 		}
-		public void SetActiveRecursively(bool value) { SetActive(value); foreach (Transform c in transform) c.gameObject.SetActiveRecursively(value); }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) { return PlayerLoop.Add(this, type, true); }
@@ -133,7 +131,7 @@ namespace UnityEngine
 		{
 			bool any = false;
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed) any |= PlayerLoop.Send(c, method, value);
+				if (c is MonoBehaviour && !c.destroyed) any |= PlayerLoop.Message(c, method, value);
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
 

@@ -108,7 +108,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static bool Send(Component c, string name, object value) { return Message(c, name, value); }
 
 		internal static Component Add(GameObject go, Type type, bool deserialise)
 		{
