@@ -23,6 +23,7 @@ public class Host
 		PlayerPrefs.path = prefsFile ?? Path.Combine(Path.GetTempPath(), "playerprefs.json");
 		Facebook.Unity.FB.user = fbUser ?? "";
 		PlayerLoop.sceneBuilder = Scenes.Build;
+		Scenes.Prefabs();
 		PlayerLoop.Start("Location_01");
 		Frames(1);
 	}
@@ -79,15 +80,15 @@ public class Host
 		return UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy);
 	}
 
-	/// <summary>The active button of that name; a toggle; else the name goes to GameManager.OnClick,
-	/// which the scene's own buttons call.</summary>
+	/// <summary>The active button of that name, else the active toggle; a name that no shown button
+	/// has does nothing.</summary>
 	void Click(string name)
 	{
 		Button button = Active<Button>().LastOrDefault(b => b.name == name);
-		if (button != null) { button.Press(); return; }
 		Toggle toggle = Active<Toggle>().LastOrDefault(t => t.name == name);
-		if (toggle != null) { toggle.Press(); return; }
-		GameManager.GetInstance().OnClick(name);
+		if (button != null) PlayerLoop.Press(button.Press);
+		else if (toggle != null) PlayerLoop.Press(toggle.Press);
+		else output("no active button " + name);
 	}
 
 	/// <summary>Prints what is there; a path that names nothing prints nothing and makes nothing.</summary>

@@ -11,6 +11,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
 	static readonly List<GameObject> roots = new List<GameObject>();
+	static TournamentManager tournaments;
 
 	public static void Build(string scene)
 	{
@@ -18,6 +19,23 @@ public static class Scenes
 		if (scene == "Location_01") Home(); else Spot();
 		// As in a loaded scene, every object's fields are set before any Awake runs.
 		foreach (GameObject root in roots) root.SetActive(true);
+		// The scene leaves the spot's tournament popup unassigned; GameManager sets it at the spot.
+		tournaments.tourInGamePopUp = null;
+	}
+
+	/// <summary>The prefabs whose buttons the code wires when it makes them.</summary>
+	public static void Prefabs()
+	{
+		// The generic popup: ShowPopup shows one of its button sets and renames the buttons it uses.
+		Transform popup = Resources.Load<GameObject>("Prefabs/DefaultPopup").transform;
+		Buttons(popup, "DefaultSet/Button1", "DefaultSet/Button2", "DefaultSet/Popup_cancel",
+			"InventoryFullButtons/gotoInventory", "InventoryFullButtons/upgradeAquarium", "InventoryFullButtons/closeInventoryFull");
+		popup.FindChild("DefaultSet").gameObject.SetActive(false);
+		popup.FindChild("InventoryFullButtons").gameObject.SetActive(false);
+		// The mount row: its mount button's label says what a press does.
+		GameObject mountItem = Resources.Load<GameObject>("Prefabs/UI/MountItem");
+		mountItem.transform.FindChild("MountButton").gameObject.AddComponent<Button>();
+		mountItem.transform.FindChild("MountButton/Label").gameObject.AddComponent<Text>().text = "MOUNT";
 	}
 
 	/// <summary>A scene root, inactive until the whole scene is built.</summary>
@@ -52,6 +70,16 @@ public static class Scenes
 		foreach (string path in paths) parent.FindChild(path).gameObject.AddComponent<Button>();
 	}
 
+	/// <summary>Buttons the scene wires to GameManager.OnClick, each sending its own name.</summary>
+	static void GameButtons(Transform parent, params string[] paths)
+	{
+		foreach (string path in paths)
+		{
+			Button button = parent.FindChild(path).gameObject.AddComponent<Button>();
+			button.onClick.AddListener(() => GameManager.GetInstance().OnClick(button.name));
+		}
+	}
+
 	static void Toggles(Transform parent, string group, params string[] paths)
 	{
 		ToggleGroup toggleGroup = group == null ? null : parent.FindChild(group).gameObject.AddComponent<ToggleGroup>();
@@ -84,7 +112,7 @@ public static class Scenes
 		QuestManager quests = Root("QuestManager", typeof(QuestManager)).GetComponent<QuestManager>();
 		quests.questPopup = Child(quests.transform, "QuestPopup", false);
 		Buttons(quests.questPopup, "Panel/SkipButton", "Panel/CloseBtn");
-		Root("TournamentManager", typeof(TournamentManager));
+		tournaments = Root("TournamentManager", typeof(TournamentManager)).GetComponent<TournamentManager>();
 		Root("InAppPurchase", typeof(InAppPurchase));
 		Root("EventSystem", typeof(EventSystem));
 		Transform canvas = Root("Canvas").transform;
@@ -146,26 +174,24 @@ public static class Scenes
 
 		Avatars(Screen("UI_AvatarSelection", typeof(AvatarSelection)));
 
-		Child(canvas, "Stats", false, typeof(BadgeUI));
+		Badges(canvas);
 		Child(canvas, "Gifts", false, typeof(GiftsUI));
 		Child(canvas, "Customization", false, typeof(HomeScapeSelection));
 		for (int i = 1; i <= 3; i++) Child(canvas, "HomeScapeSelection/homeScapes/Hut_" + i, true).localPosition = new Vector3(10 * i, 0, 0);
+		// The selection's arrows and buttons, which HomeScapeSelection shows and hides, and its close.
+		GameButtons(canvas, "HomeScapeSelection/leftArrow/hs_leftArrow", "HomeScapeSelection/rightArrow/hs_rightArrow",
+			"HomeScapeSelection/buyBtn/hs_buy", "HomeScapeSelection/selectBtn/hs_select", "Customization/hs_close");
 		Child(canvas, "Tournament", false, typeof(Tournament));
 		Child(canvas, "Login", false);
 		Child(canvas, "Credits", false, typeof(Credits));
 		Child(canvas, "FriendsScreen", false, typeof(GameFriends));
 		Transform mount = Child(canvas, "MountScreen", false, typeof(MountInventoryUI));
-		// The row prefab: its mount button's label says what a press does.
-		GameObject mountItem = Resources.Load<GameObject>("Prefabs/UI/MountItem");
-		mountItem.transform.FindChild("MountButton").gameObject.AddComponent<Button>();
-		mountItem.transform.FindChild("MountButton/Label").gameObject.AddComponent<Text>().text = "MOUNT";
-		mount.GetComponent<MountInventoryUI>().mountItemPrefab = mountItem;
+		mount.GetComponent<MountInventoryUI>().mountItemPrefab = Resources.Load<GameObject>("Prefabs/UI/MountItem");
 		Toggles(mount, "MarketItems/SubTabs", "MarketItems/SubTabs/Bait", "MarketItems/SubTabs/Rod", "MarketItems/SubTabs/Fish", "MarketItems/SubTabs/Mounted");
 		Child(canvas, "MailBox", false, typeof(MailBox));
 
 		Transform aquarium = Root("Aquarium").transform;
 		Child(aquarium, "Aquarium", false);
-		Screen("UI_Inventory");
 		Screen("UI_HelpMeFish", typeof(HelpMeFish));
 	}
 
@@ -184,6 +210,15 @@ public static class Scenes
 		for (int i = 0; i < 5; i++) Buttons(store, "BuyCoinsPanel/BuyCoins" + i);
 	}
 
+	/// <summary>The badges screen: a row for each species, its medals hidden until earned.</summary>
+	static void Badges(Transform canvas)
+	{
+		Transform stats = Child(canvas, "Stats", false, typeof(BadgeUI));
+		Buttons(stats, "CloseBtn");
+		for (int i = 0; i < Enum.GetNames(typeof(XMLDetails.FishType)).Length; i++)
+			foreach (string medal in new[] { "BronzeBadge", "SilverBadge", "GoldBadge" }) Child(stats, "StatsList/List/" + i + "/FishBG/" + medal, false);
+	}
+
 	/// <summary>The character and hut screen: the characters by name, and a picture for each hut and aquarium tier.</summary>
 	static void Avatars(Transform screen)
 	{
@@ -200,6 +235,7 @@ public static class Scenes
 		Buttons(screen, "CloseBtn", "CharacterSelection/NextButton", "CharacterSelection/PreviousButton", "CharacterSelection/SelectCharButton",
 			"CharacterSelection/MaleButton", "CharacterSelection/FemaleButton", "HutSelection/BuyButton", "HutSelection/SelectHutButton",
 			"HutNAquarium/UpgradeButton", "HutNAquarium/UpgradePanel/BuyButton", "HutNAquarium/UpgradePanel/UpgradePanelClose");
+		screen.FindChild("HutNAquarium/UpgradePanel").gameObject.SetActive(false);
 		Toggles(screen, "CharNHutTabs/TabsLayout", "CharNHutTabs/TabsLayout/CharacterTab", "CharNHutTabs/TabsLayout/HutTab", "CharNHutTabs/TabsLayout/ShackTab");
 	}
 
@@ -260,7 +296,7 @@ public static class Scenes
 		Child(canvas, "InGameMessage", false, typeof(Text), typeof(Animation));
 		Child(canvas, "TournamentDetails", false);
 		Avatars(Child(canvas, "Customization", false, typeof(AvatarSelection)));
-		Child(canvas, "Stats", false, typeof(BadgeUI));
+		Badges(canvas);
 		Child(canvas, "HelpMeFishScreen", false, typeof(HelpMeFish));
 		Screen("UI_Credits", typeof(Credits));
 		Child(Root("UI_LevelUp").transform, "UI_LevelUp", false, typeof(LevelUp));

@@ -334,7 +334,9 @@ public class HomeScapeUI : MonoBehaviour
 			break;
 		case "Utils_inventory":
 			GameManager.clickedButton = string.Empty;
-			ScreenManager.GetInstance().SetUIScreen(ScreenManager.UIScreens.INVENTORY, false);
+			StoreUI inventoryScreen = ScreenManager.GetInstance().GetScreenObject(ScreenManager.UIScreens.STORE).GetComponent<StoreUI>();
+			ScreenManager.GetInstance().SetUIScreen(ScreenManager.UIScreens.STORE, false);
+			inventoryScreen.SetCurrentScreen(StoreUI.StoreScreen.INVENTORY, true);
 			isButtonVisible = true;
 			break;
 		

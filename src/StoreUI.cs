@@ -247,7 +247,7 @@ public class StoreUI : MonoBehaviour
 
 		case "BuyCoins":
 		{	
-			ScreenManager.GetInstance().SetUIScreen(ScreenManager.UIScreens.BUY_COINS, false);
+			SetCurrentScreen(StoreScreen.BUY_COINS, true);
 			break;
 		}
 		case "Close_popup":
@@ -488,6 +488,7 @@ public class StoreUI : MonoBehaviour
 				if (PurchaseItem (value)) {
 					FlurryAndroid.logEvent (XMLDetails.GetInstance ().food [index].displayName + "_FoodItem Purchased");
 					UserDetails.GetInstance ().AddEnergy (energyToAdd);
+					UserDetails.GetInstance ().SaveLocalData ();
 				}
 			}
 		}

@@ -50,6 +50,8 @@ public class HomeTests
 			Assert.Equal("Woman_char", game.Saved("avatarName"));
 			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
 			Assert.Contains("Woman_char(Clone)", game.Show("HomeScape"));
+			game.Run("click char_selection", "key Escape");
+			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
 			game.NoExceptions();
 		}
 	}
@@ -63,9 +65,12 @@ public class HomeTests
 			UserDetails.GetInstance().coins = 20000;
 			game.Run("click char_selection", "click ShackTab", "click BuyButton");
 			Assert.Contains("Text: This Requires Shack_2 Please Purchase it First.", game.Show());
-			game.PressPopupButton().Run("wait 0.5");
+			game.Run("click yesSure", "wait 0.5");
+			Assert.Contains("no active button yesSure", game.log);
 			Assert.Equal(1, UserDetails.GetInstance().lastBoughtAquariumNo);
 			Assert.Equal(20000, UserDetails.GetInstance().coins);
+			game.Run("click Popup_ok");
+			Assert.DoesNotContain(game.Show(), l => l.StartsWith("DefaultPopup"));
 
 			game.Run("click HutTab", "click UpgradeButton");
 			Assert.Contains("HutName: Lake Cabin", game.Show("UI_AvatarSelection/HutNAquarium/UpgradePanel"));
@@ -97,21 +102,26 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void AMountedBaitHangsOnTheHutWall()
+	public void AMountedBaitAndFishHangOnTheHutWall()
 	{
 		using (Game game = new Game())
 		{
 			game.Player();
 			UserDetails.GetInstance().purchasedBaits += "3,3,";
+			UserDetails.GetInstance().inventoryCaughtFishes = "1#2#25#9.5,";
+			string fish = XMLDetails.GetInstance().fishes[1].name;
 			game.Run("click lures_btn", "click Bait");
 			Assert.Contains("Name: Shrimp", game.Show("Canvas/MountScreen/MountItemsScrollRect/BaitList"));
 			game.Run("click Shrimp,Mount");
 			Assert.Contains("Capacity: 1/3", game.Show("Canvas/MountScreen/MarketItems/SubTabs/SelectedItems"));
-			game.Run("click CloseBtn", "wait 0.5");
+			game.Run("click CloseBtn", "wait 0.5", "click mount_fishes_btn", "click Fish", "click " + fish + ",Mount", "click CloseBtn", "wait 0.5");
 			Assert.Equal("Shrimp", UserDetails.GetInstance().mountedBaits);
 			Assert.Equal("Shrimp", game.Saved("mountedBaits"));
+			Assert.Equal(fish, game.Saved("mountedFishes").TrimEnd(','));
+			game.NoExceptions();
 			game.Launch();
 			Assert.Contains("Shrimp(Clone)", game.Show("HomeScape/Hut_1(Clone)/Items/Lures_1"));
+			Assert.Contains(fish + "(Clone)", game.Show("HomeScape/Hut_1(Clone)/Items/Fish_1"));
 			game.NoExceptions();
 		}
 	}

@@ -57,6 +57,12 @@ public class ResultTests
 			Assert.Contains("Text: BRONZE", game.Show("Canvas/BadgeUnlock"));
 			game.Run("click Badge_Collect");
 			Assert.DoesNotContain("Text: BRONZE", game.Show("Canvas/BadgeUnlock"));
+			game.Run("click FishStats", "wait 0.5");
+			var row = game.Show("Canvas/Stats/StatsList/List/" + caught.displayName);
+			Assert.Contains("BronzeBadge", row);
+			Assert.DoesNotContain("SilverBadge", row);
+			game.Run("click CloseBtn");
+			Assert.Equal(ScreenManager.UIScreens.IN_GAME, ScreenManager.GetInstance().currentScreen);
 			game.NoExceptions();
 		}
 	}

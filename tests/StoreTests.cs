@@ -4,7 +4,7 @@ using Xunit;
 public class StoreTests
 {
 	[Fact]
-	public void ABaitPackIsBoughtForNinePricesAndSelected()
+	public void ABaitPackAndFoodAreBoughtAndKeptAfterARelaunch()
 	{
 		using (Game game = new Game())
 		{
@@ -19,6 +19,13 @@ public class StoreTests
 			Assert.Equal(10, UserDetails.GetInstance().purchasedBaits.Split(',').Count(b => b == "3"));
 			Assert.Equal(3, UserDetails.GetInstance().selectedBait);
 			Assert.Equal(UserDetails.GetInstance().purchasedBaits, game.Saved("purchaseBaits"));
+
+			UserDetails.GetInstance().playerEnergy = 1;
+			coins = UserDetails.GetInstance().coins;
+			game.Run("click Popup_ok", "click Food", "click 0_Food", "click Store_Purchase_Yes", "wait 0.5", "quit");
+			Assert.Equal(1 + XMLDetails.GetInstance().food[0].energy, UserDetails.GetInstance().playerEnergy);
+			game.Launch();
+			Assert.Equal(coins - XMLDetails.GetInstance().food[0].coins, UserDetails.GetInstance().coins);
 			game.NoExceptions();
 		}
 	}
@@ -46,7 +53,11 @@ public class StoreTests
 	{
 		using (Game game = new Game())
 		{
-			game.Player().Run("click Coins", "click CloseBtn").GoFishing().Run("click Coins");
+			game.Player().Run("click Store", "click ShopTab", "click BuyCoins");
+			Assert.Contains("Description: 3500 coins", game.Show("Canvas/Store/BuyCoinsPanel"));
+			game.Run("click CloseBtn");
+			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
+			game.GoFishing().Run("click Coins");
 			var panel = game.Show("Canvas/Store/BuyCoinsPanel");
 			Assert.Contains("Description: 3500 coins", panel);
 			Assert.Contains("Text: $2.99", panel);
@@ -74,7 +85,7 @@ public class StoreTests
 			UserDetails.GetInstance().inventoryCaughtFishes = "1#2#25#9.5,";
 			UserDetails.GetInstance().invFishCount = 2;
 			int coins = UserDetails.GetInstance().coins;
-			game.Run("click Store", "click InventoryTab", "click Fishes");
+			game.Run("click Utils_inventory", "click Fishes");
 			Assert.Contains("Name: Largemouth Bass", game.Show("Canvas/Store/InventoryItemsScrollRect/FishList"));
 			game.Run("click SellBtn");
 			Assert.Equal(coins + 12, UserDetails.GetInstance().coins);
@@ -85,6 +96,8 @@ public class StoreTests
 			Assert.Equal("", UserDetails.GetInstance().inventoryCaughtFishes);
 			Assert.Equal(0, UserDetails.GetInstance().invFishCount);
 			Assert.Equal("", game.Saved("inventoryCaughtFishes"));
+			game.Run("click CloseBtn");
+			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
 			game.NoExceptions();
 		}
 	}

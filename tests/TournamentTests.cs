@@ -53,6 +53,23 @@ public class TournamentTests
 	}
 
 	[Fact]
+	public void ATournamentThatEndsBeforeARelaunchShowsItsResultAtHome()
+	{
+		using (Game game = new Game())
+		{
+			game.Player().Run("click Tournament", "wait 0.5", "click 0_Join", "wait 2");
+			System.DateTime later = System.DateTime.UtcNow.AddHours(3);
+			game.server.now = () => later;
+			game.Launch().Run("wait 2");
+			Assert.Contains("PlayerRank: RANK : 1", game.Show("Canvas/TournamentResult(Clone)"));
+			game.Run("click tResult_close", "click TournamentRewardClaim", "wait 2");
+			Assert.Equal(-1, UserDetails.GetInstance().joinedTourId);
+			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
+			game.NoExceptions();
+		}
+	}
+
+	[Fact]
 	public void TheTournamentTimerCountsOnPastAnHour()
 	{
 		using (Game game = new Game())

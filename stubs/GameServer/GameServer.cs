@@ -98,9 +98,14 @@ public class GameServer : IDisposable
 			catch (Exception e) { status = 500; body = "ERROR " + e.Message; }
 			if (body == null) { status = 404; body = "ERROR unknown request"; }
 			byte[] bytes = Encoding.UTF8.GetBytes(body);
-			context.Response.StatusCode = status;
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
+			// A client that left before its answer is written does not end the server.
+			try
+			{
+				context.Response.StatusCode = status;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+			catch (Exception) { context.Response.Abort(); }
 		}
 	}
 

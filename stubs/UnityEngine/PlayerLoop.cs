@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-			objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); exceptions.Clear();
+			objects.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); exceptions.Clear(); Resources.prefabs.Clear();
 			pendingLevel = null; quit = false;
 			Time.Reset(); Input.Reset();
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -210,11 +210,7 @@ namespace UnityEngine
 			}
 			Event.current = new Event();
 			RunCoroutines(true);
-			foreach (KeyValuePair<Object, float> d in destroyQueue.Where(d => d.Value <= Time.time).ToArray())
-			{
-				destroyQueue.Remove(d);
-				DestroyNow(d.Key);
-			}
+			DestroyDue();
 			Input.EndFrame();
 			if (pendingLevel != null)
 			{
@@ -225,6 +221,25 @@ namespace UnityEngine
 				sceneBuilder?.Invoke(level);
 				Broadcast("OnLevelWasLoaded", Application.loadedLevel);
 			}
+		}
+
+		static void DestroyDue()
+		{
+			foreach (KeyValuePair<Object, float> d in destroyQueue.Where(d => d.Value <= Time.time).ToArray())
+			{
+				destroyQueue.Remove(d);
+				DestroyNow(d.Key);
+			}
+		}
+
+		/// <summary>Runs what a press does inside the frame, as the engine's input does: an exception is
+		/// logged and the game goes on, and what it destroyed is gone at the frame's end, before
+		/// anything it made starts.</summary>
+		public static void Press(Action press)
+		{
+			try { press(); }
+			catch (Exception e) { LogException(e); }
+			DestroyDue();
 		}
 
 		static void RunCoroutines(bool endOfFrame)

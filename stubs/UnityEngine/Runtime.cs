@@ -114,6 +114,7 @@ namespace UnityEngine
 	{
 		/// <summary>The folder of text resources (src/Resources, copied beside the game).</summary>
 		public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
+		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path)
@@ -129,9 +130,12 @@ namespace UnityEngine
 			if (type == typeof(TextAsset) || (type == typeof(Object) && file != null)) return file == null ? null : new TextAsset(System.IO.File.ReadAllText(file)) { name = last };
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
-				PlayerLoop.makingAsset = true;
-				GameObject prefab;
-				try { prefab = new GameObject(last); } finally { PlayerLoop.makingAsset = false; }
+				// One asset a path, as the engine returns the loaded asset again.
+				if (!prefabs.TryGetValue(path, out GameObject prefab) || prefab.destroyed)
+				{
+					PlayerLoop.makingAsset = true;
+					try { prefabs[path] = prefab = new GameObject(last); } finally { PlayerLoop.makingAsset = false; }
+				}
 				return type == typeof(GameObject) ? (Object)prefab : prefab.GetComponent(type);
 			}
 			if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(4, 4) { name = last }, new Rect(0, 0, 4, 4), Vector2.zero, last);
