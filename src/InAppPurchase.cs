@@ -69,7 +69,6 @@ public class InAppPurchase : MonoBehaviour
 		int pack = Convert.ToInt32(purchase.productId.Substring(purchase.productId.LastIndexOf(packPrefix) + packPrefix.Length));
 		UserDetails.GetInstance().AddCoins(UserDetails.GetInstance().inappNoOfCoins[pack - 1]);
 		UserDetails.GetInstance().SaveLocalData();
-		FlurryAndroid.logEvent("Coins_Pack" + pack + "_Purchased");
 		inAppStatus = InAppStatus.SUCCESS;
 	}
 

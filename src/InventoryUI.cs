@@ -186,8 +186,7 @@ public class InventoryUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The price of one fish of an entry: its share of the total price stored for the entry; the
-	/// last fish takes what is left, so the sales add up to the stored total.
+	/// The price of one fish of an entry: its share of the total price stored for the entry.
 	/// </summary>
 	int SalePrice(string[] fish)
 	{
@@ -196,9 +195,10 @@ public class InventoryUI : MonoBehaviour
 
 	/// <summary>
 	/// Sells one fish of the type: its price is added to the coins, the entry and the aquarium count
-	/// go down by one, and the player data is saved.
+	/// go down by one, and the player data is saved. The last fish of an entry takes what is left of
+	/// the stored total, so the sales add up to it.
 	/// </summary>
-	public void SellFish(int fishType)
+	void SellFish(int fishType)
 	{
 		SoundHandler._instance.PlayButtonSfx();
 		string remaining = string.Empty;

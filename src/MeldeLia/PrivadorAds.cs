@@ -53,10 +53,5 @@ namespace MeldeLia
             }
             interstitialClient.LoadAd();
         }
-
-        public void FireAdOpened()
-        {
-            FlurryAndroid.logEvent("Ad_Shown");
-        }
     }
 }

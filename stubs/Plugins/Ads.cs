@@ -4,10 +4,7 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Common
 {
-	public interface IAdListener
-	{
-		void FireAdOpened();
-	}
+	public interface IAdListener { }
 
 	public interface IGoogleMobileAdsBannerClient
 	{
@@ -31,23 +28,21 @@ namespace GoogleMobileAds.Android
 
 	public class AndroidBannerClient : IGoogleMobileAdsBannerClient
 	{
-		readonly IAdListener listener;
 		string unit;
-		public AndroidBannerClient(IAdListener listener) { this.listener = listener; }
+		public AndroidBannerClient(IAdListener listener) { }
 		public void CreateBannerView(string adUnitId) { unit = adUnitId; }
 		public void LoadAd() { Debug.Log("Ads: banner loaded " + unit); }
-		public void ShowBannerView() { Debug.Log("Ads: banner shown " + unit); listener.FireAdOpened(); }
+		public void ShowBannerView() { Debug.Log("Ads: banner shown " + unit); }
 	}
 
 	public class AndroidInterstitialClient : IGoogleMobileAdsInterstitialClient
 	{
-		readonly IAdListener listener;
 		string unit;
 		bool loaded;
-		public AndroidInterstitialClient(IAdListener listener) { this.listener = listener; }
+		public AndroidInterstitialClient(IAdListener listener) { }
 		public void CreateInterstitialAd(string adUnitId) { unit = adUnitId; }
 		public void LoadAd() { loaded = true; Debug.Log("Ads: interstitial loaded " + unit); }
 		public bool IsLoaded() { return loaded; }
-		public void ShowInterstitial() { if (!loaded) return; loaded = false; Debug.Log("Ads: interstitial shown " + unit); listener.FireAdOpened(); }
+		public void ShowInterstitial() { if (!loaded) return; loaded = false; Debug.Log("Ads: interstitial shown " + unit); }
 	}
 }

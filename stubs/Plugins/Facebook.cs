@@ -11,7 +11,7 @@ namespace Facebook.Unity
 	public delegate void HideUnityDelegate(bool isUnityShown);
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-	public enum HttpMethod { GET = 0, POST = 1, DELETE = 2 }
+	public enum HttpMethod { POST = 1 }
 
 	public interface IResult
 	{
@@ -19,12 +19,7 @@ namespace Facebook.Unity
 		string RawResult { get; }
 	}
 
-	public interface ILoginResult : IResult { }
-	public interface IShareResult : IResult { }
-	public interface IGraphResult : IResult { }
-	public interface IAppRequestResult : IResult { }
-
-	public class LoginResult : ILoginResult, IShareResult, IGraphResult, IAppRequestResult
+	public class LoginResult : IResult
 	{
 		public const string UserIdKey = "user_id";
 		public const string ExpirationTimestampKey = "expiration_timestamp";
@@ -73,7 +68,7 @@ namespace Facebook.Unity
 			onInitComplete?.Invoke();
 		}
 
-		static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
+		static void LogIn(IEnumerable<string> permissions, FacebookDelegate<IResult> callback)
 		{
 			LoginResult r = new LoginResult();
 			if (string.IsNullOrEmpty(user)) { r.RawResult = "{\"cancelled\":true}"; loggedIn = false; }
@@ -86,27 +81,27 @@ namespace Facebook.Unity
 			Debug.Log("FB login " + r.RawResult);
 			callback?.Invoke(r);
 		}
-		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback) { LogIn(permissions, callback); }
-		public static void LogInWithPublishPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback) { LogIn(permissions, callback); }
+		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<IResult> callback) { LogIn(permissions, callback); }
+		public static void LogInWithPublishPermissions(IEnumerable<string> permissions, FacebookDelegate<IResult> callback) { LogIn(permissions, callback); }
 
-		static void Echo<T>(string what, Dictionary<string, object> request, FacebookDelegate<T> callback) where T : IResult
+		static void Echo(string what, Dictionary<string, object> request, FacebookDelegate<IResult> callback)
 		{
 			LoginResult r = new LoginResult { RawResult = MiniJSON.Json.Serialize(request) };
 			Debug.Log("FB." + what + " " + r.RawResult);
-			callback?.Invoke((T)(object)r);
+			callback?.Invoke(r);
 		}
 
-		public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription, Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback)
+		public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription, Uri picture, string mediaSource, FacebookDelegate<IResult> callback)
 		{
 			Echo("FeedShare", new Dictionary<string, object> { { "to", toId }, { "link", link?.ToString() }, { "name", linkName }, { "caption", linkCaption }, { "description", linkDescription }, { "picture", picture?.ToString() } }, callback);
 		}
 
-		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData)
+		public static void API(string query, HttpMethod method, FacebookDelegate<IResult> callback, WWWForm formData)
 		{
 			Echo("API", new Dictionary<string, object> { { "query", query }, { "method", method.ToString() } }, callback);
 		}
 
-		public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds, int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
+		public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds, int? maxRecipients, string data, string title, FacebookDelegate<IResult> callback)
 		{
 			Echo("AppRequest", new Dictionary<string, object> { { "message", message }, { "filters", filters == null ? null : new List<object>(filters) } }, callback);
 		}

@@ -17,12 +17,7 @@ namespace SimpleJSON
 		{
 			get { return exists && element.ValueKind == JsonValueKind.Object && element.TryGetProperty(key, out JsonElement e) ? new JSONNode(e, true) : new JSONNode(default, false); }
 		}
-		public JSONNode this[int index]
-		{
-			get { return exists && element.ValueKind == JsonValueKind.Array && index < element.GetArrayLength() ? new JSONNode(element[index], true) : new JSONNode(default, false); }
-		}
-		public int Count { get { return !exists ? 0 : element.ValueKind == JsonValueKind.Array ? element.GetArrayLength() : element.ValueKind == JsonValueKind.Object ? element.EnumerateObject().Count() : 0; } }
-		public string Value
+		string Value
 		{
 			get
 			{
@@ -40,7 +35,6 @@ namespace SimpleJSON
 		public int AsInt { get { double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d); return (int)d; } }
 		public float AsFloat { get { float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f); return f; } }
 		public static implicit operator string(JSONNode node) { return node?.Value; }
-		public override string ToString() { return Value ?? ""; }
 	}
 
 	public static class JSON
@@ -55,13 +49,9 @@ namespace SimpleJSON
 
 public class JSONObject
 {
-	public enum Type { NULL, STRING, NUMBER, OBJECT, ARRAY, BOOL }
-	public Type type;
 	public List<JSONObject> list = new List<JSONObject>();
 	public List<string> keys = new List<string>();
 	public string str;
-	public double n;
-	public bool b;
 
 	public JSONObject(string text) : this(text, true) { }
 	public JSONObject(string text, bool strict)
@@ -76,18 +66,12 @@ public class JSONObject
 		switch (e.ValueKind)
 		{
 			case JsonValueKind.Object:
-				type = Type.OBJECT;
 				foreach (JsonProperty p in e.EnumerateObject()) { keys.Add(p.Name); list.Add(new JSONObject(p.Value)); }
 				break;
 			case JsonValueKind.Array:
-				type = Type.ARRAY;
 				foreach (JsonElement i in e.EnumerateArray()) list.Add(new JSONObject(i));
 				break;
-			case JsonValueKind.String: type = Type.STRING; str = e.GetString(); break;
-			case JsonValueKind.Number: type = Type.NUMBER; n = e.GetDouble(); break;
-			case JsonValueKind.True:
-			case JsonValueKind.False: type = Type.BOOL; b = e.GetBoolean(); break;
-			default: type = Type.NULL; break;
+			case JsonValueKind.String: str = e.GetString(); break;
 		}
 	}
 

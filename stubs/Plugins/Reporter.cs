@@ -1,11 +1,10 @@
-// Stand-in for the Reporter log viewer asset: keeps the log and draws it through the GUI stand-in.
+// Stand-in for the Reporter log viewer asset: keeps the log and draws its last lines through the GUI stand-in.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class Reporter : MonoBehaviour
 {
-	public List<string> logs = new List<string>();
-	public bool show;
+	readonly List<string> logs = new List<string>();
 
 	void OnEnable() { Application.logMessageReceived += Keep; }
 	void OnDisable() { Application.logMessageReceived -= Keep; }
@@ -13,7 +12,6 @@ public class Reporter : MonoBehaviour
 
 	public void OnGUIDraw()
 	{
-		if (!show) return;
 		int first = System.Math.Max(0, logs.Count - 20);
 		for (int i = first; i < logs.Count; i++) GUI.Label(new Rect(0, (i - first) * 20, Screen.width, 20), logs[i]);
 	}

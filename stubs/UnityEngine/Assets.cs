@@ -11,7 +11,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 		public TextAsset() : this("") { }
 		public TextAsset(string text) { this.text = text; }
 	}
@@ -148,7 +147,6 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 	}
 
 	public class Collider : Component { public bool enabled = true, isTrigger; }
@@ -200,7 +198,6 @@ namespace UnityEngine
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
 		public WrapMode wrapMode;
-		public bool playAutomatically = true;
 		// The default clip plays from the component's start; its name is not known until asked for.
 		float autoStart = Time.time;
 		bool anyPlayed;
@@ -212,7 +209,7 @@ namespace UnityEngine
 				if (!states.TryGetValue(name, out AnimationState s))
 				{
 					states[name] = s = new AnimationState { owner = this, name = name, wrapMode = wrapMode };
-					if (playAutomatically && !anyPlayed) s.startedAt = autoStart;
+					if (!anyPlayed) s.startedAt = autoStart;
 					anyPlayed = true;
 				}
 				return s;

@@ -20,7 +20,6 @@ namespace UnityEngine
 	public class Gyroscope
 	{
 		public bool enabled;
-		public Vector3 gravity { get { return Input.acceleration; } }
 	}
 
 	public static class Input
@@ -58,9 +57,7 @@ namespace UnityEngine
 			Vector2 gui = new Vector2(mouse.x, Screen.height - mouse.y);
 			yield return new Event { type = EventType.Layout, mousePosition = gui };
 			if (mouseHeld && !mouseWasHeld) yield return new Event { type = EventType.MouseDown, mousePosition = gui };
-			else if (mouseHeld && mouse != lastMouse) yield return new Event { type = EventType.MouseDrag, mousePosition = gui, delta = new Vector2(mouse.x - lastMouse.x, lastMouse.y - mouse.y) };
 			if (!mouseHeld && mouseWasHeld) yield return new Event { type = EventType.MouseUp, mousePosition = gui };
-			if (keysDown.Count > 0) foreach (KeyCode k in keysDown) yield return new Event { type = EventType.KeyDown, keyCode = k, mousePosition = gui };
 			yield return new Event { type = EventType.Repaint, mousePosition = gui };
 		}
 
@@ -79,16 +76,13 @@ namespace UnityEngine
 		}
 	}
 
-	public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, Repaint = 7, Layout = 8, Used = 12, mouseUp = 1, mouseDown = 0 }
+	public enum EventType { MouseDown = 0, MouseUp = 1, Repaint = 7, Layout = 8, mouseUp = 1 }
 
 	public class Event
 	{
 		public static Event current = new Event();
 		public EventType type = EventType.Layout;
-		public Vector2 mousePosition, delta;
-		public KeyCode keyCode;
-		public int button;
-		public void Use() { type = EventType.Used; }
+		public Vector2 mousePosition;
 	}
 
 	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }

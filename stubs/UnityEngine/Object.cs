@@ -199,9 +199,6 @@ namespace UnityEngine
 		}
 		public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)PlayerLoop.Method(GetType(), method)?.Invoke(this, null)); }
 		public Coroutine StartCoroutine(string method, object value) { return StartCoroutine((IEnumerator)PlayerLoop.Method(GetType(), method)?.Invoke(this, new[] { value })); }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this && c.Runs(routine)) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(string method) { foreach (Coroutine c in PlayerLoop.coroutines) if (c.owner == this && c.method == method) c.done = true; }
 
 		public void Invoke(string method, float time) { PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = method, at = Time.time + time, repeat = -1 }); }
 		public void InvokeRepeating(string method, float time, float repeatRate) { PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = method, at = Time.time + time, repeat = repeatRate }); }

@@ -354,7 +354,6 @@ namespace UnityEngine
 	public class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal string method;
 		internal bool done;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waiting;
@@ -365,12 +364,8 @@ namespace UnityEngine
 		{
 			this.owner = owner;
 			stack.Push(routine);
-			method = routine?.GetType().Name;
-			if (method != null && method.StartsWith("<")) method = method.Substring(1, method.IndexOf('>') - 1);
 			if (routine == null) done = true;
 		}
-
-		internal bool Runs(IEnumerator routine) { return stack.Contains(routine); }
 
 		internal bool Ready(bool endOfFrame)
 		{

@@ -11,16 +11,14 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float timeScale = 1f;
-		public static float time, deltaTime, realtimeSinceStartup, unscaledTime, unscaledDeltaTime;
+		public static float time, deltaTime;
 		public static int frameCount;
-		internal static void Reset() { timeScale = 1; time = deltaTime = realtimeSinceStartup = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; }
+		internal static void Reset() { timeScale = 1; time = deltaTime = 0; frameCount = 0; }
 		internal static void Advance()
 		{
 			frameCount++;
-			unscaledDeltaTime = PlayerLoop.frameTime;
 			deltaTime = PlayerLoop.frameTime * timeScale;
 			time += deltaTime;
-			unscaledTime += unscaledDeltaTime; realtimeSinceStartup = unscaledTime;
 		}
 	}
 
@@ -48,7 +46,6 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceived;
 		internal static void Logged(string message, LogType type) { logMessageReceived?.Invoke(message, "", type); }
 		public static void LoadLevel(string name) { PlayerLoop.LoadLevel(name); }
-		public static void LoadLevel(int index) { PlayerLoop.LoadLevel(PlayerLoop.scenes[index]); }
 		public static void Quit() { PlayerLoop.quit = true; Debug.Log("Application.Quit"); }
 	}
 
@@ -93,7 +90,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int def = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : def; }
 		public static string GetString(string key, string def = "") { return Values.TryGetValue(key, out string v) ? v : def; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R")); }
 		public static void SetString(string key, string value) { Set(key, value); }
 	}
 
@@ -143,7 +139,6 @@ namespace UnityEngine
 			o.name = last;
 			return o;
 		}
-		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 
 		static string File(string path)
 		{

@@ -92,12 +92,11 @@ namespace UnityEngine.UI
 
 	public class ToggleGroup : UIBehaviour
 	{
-		public bool allowSwitchOff;
 		internal List<Toggle> toggles = new List<Toggle>();
 		internal override void Copied() { toggles = new List<Toggle>(); }
 		internal void Switched(Toggle on) { foreach (Toggle t in toggles.ToArray()) if (t != on && t.isOn) t.isOn = false; }
-		public void RegisterToggle(Toggle t) { if (!toggles.Contains(t)) toggles.Add(t); }
-		public void UnregisterToggle(Toggle t) { toggles.Remove(t); }
+		internal void RegisterToggle(Toggle t) { if (!toggles.Contains(t)) toggles.Add(t); }
+		internal void UnregisterToggle(Toggle t) { toggles.Remove(t); }
 	}
 
 	public class Toggle : Selectable
@@ -127,7 +126,7 @@ namespace UnityEngine.UI
 		public void Press()
 		{
 			if (!interactable || !isActiveAndEnabled) return;
-			if (isOn && m_Group != null && !m_Group.allowSwitchOff) return;
+			if (isOn && m_Group != null) return;
 			isOn = !isOn;
 		}
 	}

@@ -21,7 +21,6 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		readonly Task task;
 		string errorText, body = "";
-		byte[] data = new byte[0];
 		public string url { get; }
 
 		public WWW(string url) : this(url, (WWWForm)null) { }
@@ -44,8 +43,7 @@ namespace UnityEngine
 			try
 			{
 				HttpResponseMessage response = await client.SendAsync(request).ConfigureAwait(false);
-				data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-				body = System.Text.Encoding.UTF8.GetString(data);
+				body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 				if (!response.IsSuccessStatusCode) errorText = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
 			catch (Exception e) { errorText = e.GetBaseException().Message; }
@@ -55,8 +53,6 @@ namespace UnityEngine
 		public bool isDone { get { task.Wait(TimeSpan.FromSeconds(35)); return task.IsCompleted; } }
 		public string error { get { return isDone ? errorText : null; } }
 		public string text { get { return isDone ? body : ""; } }
-		public byte[] bytes { get { return isDone ? data : new byte[0]; } }
-		public float progress { get { return isDone ? 1 : 0; } }
 		public Texture2D texture { get { return new Texture2D(4, 4) { name = url }; } }
 		public void Dispose() { }
 
