@@ -58,6 +58,18 @@ public class Host
 			Frames((int)(float.Parse(args[2]) * 30));
 			Input.SetMouse(ScreenPoint(args[0], args[1]), false);
 			break;
+		case "drag":
+			Vector3 from = ScreenPoint(args[0], args[1]), to = ScreenPoint(args[2], args[3]);
+			int steps = Math.Max(1, (int)(float.Parse(args[4]) * 30));
+			Input.SetMouse(from, true);
+			Frames(1);
+			for (int i = 1; i <= steps; i++)
+			{
+				Input.SetMouse(Vector3.Lerp(from, to, (float)i / steps), true);
+				Frames(1);
+			}
+			Input.SetMouse(to, false);
+			break;
 		case "accel": Input.acceleration = new Vector3(float.Parse(args[0]), float.Parse(args[1]), float.Parse(args[2])); break;
 		case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
 		case "type":

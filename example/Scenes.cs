@@ -268,6 +268,8 @@ public static class Scenes
 	{
 		Transform canvas = Managers();
 		GameObject cam = Cameras();
+		// The spot's view faces the water at a yaw of 180, the middle of CameraController's turn.
+		cam.transform.eulerAngles = new Vector3(0, 180, 0);
 		Transform rod = Child(cam.transform, "FishingRod", false);
 		Child(rod, "Fp@Casting_max_01", true, typeof(Animation), typeof(RodMovement));
 		Child(cam.transform, "fishCatchPt", true);

@@ -18,7 +18,7 @@ public class TouchLogic : MonoBehaviour
 
 	private static int lastTrackedFrame = -1;
 	private static Vector3 pressScreenPos;
-	private static Vector3 lastWorldPos;
+	private static Vector3 lastScreenPos;
 
 	private void LateUpdate()
 	{
@@ -27,7 +27,8 @@ public class TouchLogic : MonoBehaviour
 			lastTrackedFrame = Time.frameCount;
 			TrackTouch();
 		}
-		if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved)
+		// SendMessage reaches every script on the object, so only its first TouchLogic sends it.
+		if (GetComponent<TouchLogic>() == this && Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Moved)
 		{
 			SendMessage("OnTouchMovedAnywhere", SendMessageOptions.DontRequireReceiver);
 		}
@@ -41,7 +42,9 @@ public class TouchLogic : MonoBehaviour
 		{
 			return;
 		}
+		// Both points are taken with the camera where it is now, so its own motion is not counted.
 		Vector3 worldPos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 10f));
+		Vector3 lastWorldPos = Camera.main.ScreenToWorldPoint(new Vector3(lastScreenPos.x, lastScreenPos.y, 10f));
 		if (Input.GetMouseButtonDown(0))
 		{
 			pressScreenPos = Input.mousePosition;
@@ -59,10 +62,11 @@ public class TouchLogic : MonoBehaviour
 				scrollDeltaWorldPos = deltaWorldPos;
 			}
 		}
-		else
+		else if (!Input.GetMouseButtonUp(0))
 		{
+			// The release frame keeps the flag, so the OnGUI tap checks of that frame skip a drag.
 			isScrolling = false;
 		}
-		lastWorldPos = worldPos;
+		lastScreenPos = Input.mousePosition;
 	}
 }

@@ -81,4 +81,35 @@ public class MapAndMenuTests
 			game.NoExceptions();
 		}
 	}
+
+	[Fact]
+	public void DragsPanTheHomeAndAquariumAndTurnTheSpotViewUntilTheCast()
+	{
+		using (Game game = new Game())
+		{
+			game.Player().Run("wait 1");
+			Vector3 start = Camera.main.transform.position;
+			game.Run("drag 300 300 500 500 1", "wait 1");
+			Vector3 moved = Camera.main.transform.position;
+			Assert.InRange(moved.x - start.x, 0.5f, 5f);
+			Assert.InRange(moved.y, start.y + 0.5f, 10f);
+			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
+			Assert.False(GameManager.GetInstance().IsPopupVisible());
+
+			game.Run("click Aquarium", "wait 3");
+			start = Camera.main.transform.position;
+			game.Run("drag 500 500 300 500 1", "wait 1");
+			Assert.InRange(Camera.main.transform.position.x, -487.2f, start.x - 0.5f);
+
+			game.Launch().GoFishing();
+			CameraController view = Camera.main.GetComponent<CameraController>();
+			game.Run("drag 200 500 600 500 1");
+			// 400 pixels of a 768 wide screen, at the turn speed of 3 a second, over the drag's second.
+			Assert.Equal(180 + 400f / 768 * 3 / 30, Camera.main.transform.eulerAngles.y, 0.01f);
+			float turned = view.camRotationBeforeCasting.y;
+			game.Cast().Run("drag 200 500 600 500 1");
+			Assert.Equal(turned, view.camRotationBeforeCasting.y);
+			game.NoExceptions();
+		}
+	}
 }

@@ -124,14 +124,11 @@ namespace UnityEngine
 				foreach (GameObject d in Walk(c.gameObject, includeInactive)) yield return d;
 		}
 
-		public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
-		public void SendMessage(string method, object value, SendMessageOptions options)
+		public void SendMessage(string method, SendMessageOptions options)
 		{
 			bool any = false;
 			foreach (Component c in components.ToArray())
-				if (c is MonoBehaviour && !c.destroyed) any |= PlayerLoop.Message(c, method, value);
+				if (c is MonoBehaviour && !c.destroyed) any |= PlayerLoop.Message(c, method);
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
 
@@ -164,7 +161,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>() { return gameObjectRef.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectRef.GetComponentsInChildren<T>(includeInactive); }
 		public T[] GetComponents<T>() { return gameObjectRef.GetComponents<T>(); }
-		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectRef.SendMessage(method, value, options); }
+		public void SendMessage(string method, SendMessageOptions options) { gameObjectRef.SendMessage(method, options); }
 	}
 
 	public class Behaviour : Component
