@@ -137,13 +137,6 @@ public sealed class Game : IDisposable
 		return this;
 	}
 
-	/// <summary>Presses the generic popup's first shown button, whatever the code named it.</summary>
-	public Game PressPopupButton()
-	{
-		Transform set = GameObject.Find("Canvas").transform.FindChild("DefaultPopup(Clone)/DefaultSet");
-		return Run("click " + set.Cast<Transform>().First(t => t.gameObject.activeSelf).name);
-	}
-
 	public void NoExceptions()
 	{
 		Assert.True(PlayerLoop.exceptions.Count == 0, string.Join("\n", PlayerLoop.exceptions.Select(e => e.ToString())));

@@ -96,7 +96,7 @@ public class TournamentTests
 			UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
 			game.Run("wait 61");
 			Assert.Contains("Text: CONNECTION LOST |  TRY AGAIN LATER", game.Show());
-			game.PressPopupButton().Run("wait 2");
+			game.Run("click Pause_MainMenu", "wait 2");
 			Assert.Equal(0, UnityEngine.Application.loadedLevel);
 			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
 			game.NoExceptions();

@@ -29,7 +29,6 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		public void ReadPixels(Rect source, int x, int y) { }
-		public void ReadPixels(Rect source, int x, int y, bool mipmaps) { }
 		public void Apply() { }
 		public byte[] EncodeToPNG() { return new byte[0]; }
 	}
@@ -92,7 +91,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, depth;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
@@ -130,8 +129,7 @@ namespace UnityEngine
 
 	public struct Ray
 	{
-		public Vector3 origin, direction;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Ray(Vector3 origin, Vector3 direction) { }
 	}
 
 	public struct RaycastHit
@@ -144,13 +142,11 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
 	}
 
 	public class Collider : Component { public bool enabled = true, isTrigger; }
-	public class BoxCollider : Collider { public Vector3 size = Vector3.one, center; }
+	public class BoxCollider : Collider { }
 	public struct ContactPoint { public Vector3 point, normal; }
 	public class Collision { public Collider collider; public ContactPoint[] contacts = new ContactPoint[0]; public GameObject gameObject { get { return collider?.gameObject; } } public Transform transform { get { return collider?.transform; } } }
 
@@ -161,30 +157,24 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1, pitch = 1, time;
+		public float volume = 1;
 		public bool loop, mute;
 		float startedAt = -1;
 		public bool isPlaying { get { return startedAt >= 0 && (loop || Time.time - startedAt < (clip == null ? 0 : clip.length)); } }
 		public void Play() { startedAt = Time.time; }
-		public void Stop() { startedAt = -1; }
-		public void Pause() { startedAt = -1; }
 	}
 
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
-	public class AnimationClip : Object { public float length = 1f; public WrapMode wrapMode; }
+	public class AnimationClip : Object { }
 
 	public class AnimationState
 	{
 		internal Animation owner;
 		internal float startedAt = -1;
 		public string name;
-		public float speed = 1, weight = 1;
+		public float speed = 1;
 		public float length = 1f;
-		public WrapMode wrapMode;
 		public bool enabled;
-		public AnimationClip clip;
 		public float time
 		{
 			get { return startedAt < 0 ? 0 : (Time.time - startedAt) * speed; }
@@ -197,7 +187,6 @@ namespace UnityEngine
 	{
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
-		public WrapMode wrapMode;
 		// The default clip plays from the component's start; its name is not known until asked for.
 		float autoStart = Time.time;
 		bool anyPlayed;
@@ -208,7 +197,7 @@ namespace UnityEngine
 			{
 				if (!states.TryGetValue(name, out AnimationState s))
 				{
-					states[name] = s = new AnimationState { owner = this, name = name, wrapMode = wrapMode };
+					states[name] = s = new AnimationState { owner = this, name = name };
 					if (!anyPlayed) s.startedAt = autoStart;
 					anyPlayed = true;
 				}
@@ -217,15 +206,13 @@ namespace UnityEngine
 		}
 		bool Playing(AnimationState s)
 		{
-			return s.startedAt >= 0 && (s.wrapMode == WrapMode.Loop || s.wrapMode == WrapMode.PingPong || s.normalizedTime < 1);
+			return s.startedAt >= 0 && s.normalizedTime < 1;
 		}
 		public bool isPlaying { get { return states.Values.Any(Playing); } }
 		public bool IsPlaying(string name) { return states.TryGetValue(name, out AnimationState s) && Playing(s); }
 		public bool Play() { return Play(clip != null ? clip.name : "default"); }
 		public bool Play(string name) { anyPlayed = true; foreach (AnimationState s in states.Values) s.startedAt = -1; this[name].startedAt = Time.time; this[name].enabled = true; return true; }
 		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fade) { Play(name); }
-		public void Stop() { foreach (AnimationState s in states.Values) s.startedAt = -1; }
 		public void Stop(string name) { this[name].startedAt = -1; }
 		public IEnumerator GetEnumerator() { return states.Values.ToList().GetEnumerator(); }
 	}

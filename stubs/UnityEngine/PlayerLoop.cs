@@ -55,16 +55,6 @@ namespace UnityEngine
 
 		public static void LoadLevel(string name) { pendingLevel = name; }
 
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name);
-				if (t != null) return t;
-			}
-			return null;
-		}
-
 		internal static MethodInfo Method(Type type, string name)
 		{
 			string key = type.FullName + ":" + name;

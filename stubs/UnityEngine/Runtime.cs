@@ -31,7 +31,6 @@ namespace UnityEngine
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString(), LogType.Log); }
 		public static void LogError(object message) { Write("Error: " + message, LogType.Error); }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
 	}
 
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
@@ -86,7 +85,7 @@ namespace UnityEngine
 			}
 		}
 		static void Set(string key, string value) { Values[key] = value; Save(); }
-		public static void Save() { File.WriteAllText(path, JsonSerializer.Serialize(Values)); }
+		static void Save() { File.WriteAllText(path, JsonSerializer.Serialize(Values)); }
 		public static int GetInt(string key, int def = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : def; }
 		public static string GetString(string key, string def = "") { return Values.TryGetValue(key, out string v) ? v : def; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }

@@ -44,9 +44,7 @@ namespace UnityEngine.EventSystems
 
 	public class EventSystem : UIBehaviour
 	{
-		public static EventSystem current;
 		public GameObject currentSelectedGameObject;
-		void Awake() { current = this; }
 	}
 }
 
@@ -58,7 +56,6 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public Material material;
 	}
 
 
@@ -69,10 +66,8 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
 		public Sprite sprite;
 		public float fillAmount = 1;
-		public Type type;
 	}
 
 
