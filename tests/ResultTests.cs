@@ -21,6 +21,13 @@ public class ResultTests
 			Assert.Equal(xp + XMLDetails.GetInstance().fishes[id].xpAwardAvg, UserDetails.GetInstance().xp);
 			Assert.Equal(GameManager.GameState.IN_GAME, GameManager.GetInstance().GetGameState());
 			Assert.Equal(UserDetails.GetInstance().inventoryCaughtFishes, game.Saved("inventoryCaughtFishes"));
+
+			UserDetails.GetInstance().invFishCount = UserDetails.GetInstance().maxInvFishCapacity;
+			game.Catch().Run("click Keep");
+			Assert.Contains("Text: Inventory full! Would you like to:", game.Show());
+			game.Run("click gotoInventory", "wait 0.5");
+			Assert.Equal(ScreenManager.UIScreens.STORE, ScreenManager.GetInstance().currentScreen);
+			Assert.Contains("InventoryItemsScrollRect", game.Show("Canvas/Store"));
 			game.NoExceptions();
 		}
 	}
