@@ -207,6 +207,8 @@ public static class Scenes
 		// The shop rows, renamed by StoreUI to "<index>_<Kind>".
 		for (int i = 0; i < 16; i++) Buttons(store, "StoreItemsScrollRect/BaitList/" + i, "StoreItemsScrollRect/ReelList/" + i, "StoreItemsScrollRect/RodList/" + i, "StoreItemsScrollRect/HookList/" + i);
 		for (int i = 0; i < 3; i++) Buttons(store, "StoreItemsScrollRect/FoodList/" + i);
+		// Each list shows when its tab is chosen.
+		foreach (Transform list in store.FindChild("StoreItemsScrollRect")) list.gameObject.SetActive(false);
 		for (int i = 0; i < 5; i++) Buttons(store, "BuyCoinsPanel/BuyCoins" + i);
 	}
 
