@@ -29,7 +29,7 @@ namespace UnityEngine
 		public static void Destroy(Object o)
 		{
 			if ((object)o == null || o.destroyed) return;
-			PlayerLoop.destroyQueue.Add(new KeyValuePair<Object, float>(o, Time.time));
+			PlayerLoop.destroyQueue.Add(o);
 		}
 		public static void DestroyImmediate(Object o) { PlayerLoop.DestroyNow(o); }
 		public static void DontDestroyOnLoad(Object o)

@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		public const float frameTime = 1f / 30f;
 		internal static List<GameObject> objects = new List<GameObject>();
-		internal static List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		internal static List<Object> destroyQueue = new List<Object>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Invocation> invokes = new List<Invocation>();
 		internal static bool makingAsset;
@@ -215,20 +215,17 @@ namespace UnityEngine
 
 		static void DestroyDue()
 		{
-			foreach (KeyValuePair<Object, float> d in destroyQueue.Where(d => d.Value <= Time.time).ToArray())
-			{
-				destroyQueue.Remove(d);
-				DestroyNow(d.Key);
-			}
+			Object[] due = destroyQueue.ToArray();
+			destroyQueue.Clear();
+			foreach (Object o in due) DestroyNow(o);
 		}
 
-		/// <summary>Runs what a press does inside the frame, as the engine's input does: an exception is
-		/// logged and the game goes on, and what it destroyed is gone at the frame's end, before
-		/// anything it made starts.</summary>
+		/// <summary>Runs what a press does inside the frame, as the engine's input does: what it
+		/// destroyed is gone at the frame's end, before anything it made starts. (The button's
+		/// listeners log their own exceptions, as UnityEvent does.)</summary>
 		public static void Press(Action press)
 		{
-			try { press(); }
-			catch (Exception e) { LogException(e); }
+			press();
 			DestroyDue();
 		}
 

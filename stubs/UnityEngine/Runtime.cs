@@ -126,7 +126,7 @@ namespace UnityEngine
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
 			{
 				// One asset a path, as the engine returns the loaded asset again.
-				if (!prefabs.TryGetValue(path, out GameObject prefab) || prefab.destroyed)
+				if (!prefabs.TryGetValue(path, out GameObject prefab))
 				{
 					PlayerLoop.makingAsset = true;
 					try { prefabs[path] = prefab = new GameObject(last); } finally { PlayerLoop.makingAsset = false; }
