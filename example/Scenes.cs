@@ -183,7 +183,7 @@ public static class Scenes
 			"HomeScapeSelection/buyBtn/hs_buy", "HomeScapeSelection/selectBtn/hs_select", "Customization/hs_close");
 		Child(canvas, "Tournament", false, typeof(Tournament));
 		Child(canvas, "Login", false);
-		Child(canvas, "Credits", false, typeof(Credits));
+		GameButtons(Child(canvas, "Credits", false, typeof(Credits)), "Credits_close");
 		Child(canvas, "FriendsScreen", false, typeof(GameFriends));
 		Transform mount = Child(canvas, "MountScreen", false, typeof(MountInventoryUI));
 		mount.GetComponent<MountInventoryUI>().mountItemPrefab = Resources.Load<GameObject>("Prefabs/UI/MountItem");
@@ -191,7 +191,7 @@ public static class Scenes
 		Child(canvas, "MailBox", false, typeof(MailBox));
 
 		Transform aquarium = Root("Aquarium").transform;
-		Child(aquarium, "Aquarium", false);
+		GameButtons(Child(aquarium, "Aquarium", false), "Region_close");
 		Screen("UI_HelpMeFish", typeof(HelpMeFish));
 	}
 
@@ -302,7 +302,7 @@ public static class Scenes
 		Avatars(Child(canvas, "Customization", false, typeof(AvatarSelection)));
 		Badges(canvas);
 		Child(canvas, "HelpMeFishScreen", false, typeof(HelpMeFish));
-		Screen("UI_Credits", typeof(Credits));
+		GameButtons(Screen("UI_Credits", typeof(Credits)), "Credits_close");
 		Child(Root("UI_LevelUp").transform, "UI_LevelUp", false, typeof(LevelUp));
 		Store(canvas);
 		Settings(canvas);

@@ -6,7 +6,7 @@ using Xunit;
 public class HomeTests
 {
 	[Fact]
-	public void ASettingsToggleChangesTheSoundAndIsSavedAndCreditsReturnToSettings()
+	public void ASettingsToggleChangesTheSoundAndIsSavedAndCreditsReturnToSettingsAtHomeAndTheSpot()
 	{
 		using (Game game = new Game())
 		{
@@ -20,6 +20,8 @@ public class HomeTests
 			game.Run("click Credits", "wait 0.5");
 			Assert.Contains(game.Show("Canvas/Credits"), l => l.StartsWith("credits: Game Design |  | The design team"));
 			game.Run("key Escape");
+			Assert.Equal(ScreenManager.UIScreens.SETTINGS, ScreenManager.GetInstance().currentScreen);
+			game.Run("click Credits", "click Credits_close");
 			Assert.Equal(ScreenManager.UIScreens.SETTINGS, ScreenManager.GetInstance().currentScreen);
 			game.Run("click CloseBtn");
 			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
@@ -36,6 +38,10 @@ public class HomeTests
 			game.Launch();
 			Assert.Equal("OFF", UserDetails.GetInstance().musicStaus);
 			Assert.True(SoundManager._instance.GetComponent<AudioSource>().mute);
+			game.GoFishing().Run("click Pause", "click Pause_Settings", "click Credits", "wait 0.5");
+			Assert.Contains(game.Show("UI_Credits"), l => l.StartsWith("credits: Game Design"));
+			game.Run("click Credits_close");
+			Assert.Equal(ScreenManager.UIScreens.SETTINGS, ScreenManager.GetInstance().currentScreen);
 			game.NoExceptions();
 		}
 	}

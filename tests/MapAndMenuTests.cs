@@ -83,7 +83,7 @@ public class MapAndMenuTests
 	}
 
 	[Fact]
-	public void DragsPanTheHomeAndAquariumAndTurnTheSpotViewUntilTheCast()
+	public void DragsPanTheHomeAndAquariumAndHomeAgainAndTurnTheSpotViewUntilTheCast()
 	{
 		using (Game game = new Game())
 		{
@@ -100,8 +100,13 @@ public class MapAndMenuTests
 			start = Camera.main.transform.position;
 			game.Run("drag 500 500 300 500 1", "wait 1");
 			Assert.InRange(Camera.main.transform.position.x, -487.2f, start.x - 0.5f);
+			game.Run("click Region_close", "wait 1");
+			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
+			start = Camera.main.transform.position;
+			game.Run("drag 300 300 500 500 1", "wait 1");
+			Assert.InRange(Camera.main.transform.position.x - start.x, 0.5f, 5f);
 
-			game.Launch().GoFishing();
+			game.GoFishing();
 			CameraController view = Camera.main.GetComponent<CameraController>();
 			game.Run("drag 200 500 600 500 1");
 			// 400 pixels of a 768 wide screen, at the turn speed of 3 a second, over the drag's second.
