@@ -3,6 +3,7 @@
 // game at the server by a setting, runs frames and takes typed commands.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -33,9 +34,15 @@ public class Host
 		for (int i = 0; i < count && !PlayerLoop.quit; i++) PlayerLoop.Frame();
 	}
 
+	/// <summary>A typed number, written with a decimal point whatever the culture.</summary>
+	static float Number(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+
 	static Vector3 ScreenPoint(string x, string y)
 	{
-		return new Vector3(float.Parse(x), Screen.height - float.Parse(y), 0);
+		return new Vector3(Number(x), Screen.height - Number(y), 0);
 	}
 
 	/// <summary>Runs one typed command, then a frame.</summary>
@@ -55,12 +62,12 @@ public class Host
 			break;
 		case "hold":
 			Input.SetMouse(ScreenPoint(args[0], args[1]), true);
-			Frames((int)(float.Parse(args[2]) * 30));
+			Frames((int)(Number(args[2]) * 30));
 			Input.SetMouse(ScreenPoint(args[0], args[1]), false);
 			break;
 		case "drag":
 			Vector3 from = ScreenPoint(args[0], args[1]), to = ScreenPoint(args[2], args[3]);
-			int steps = Math.Max(1, (int)(float.Parse(args[4]) * 30));
+			int steps = Math.Max(1, (int)(Number(args[4]) * 30));
 			Input.SetMouse(from, true);
 			Frames(1);
 			for (int i = 1; i <= steps; i++)
@@ -70,14 +77,14 @@ public class Host
 			}
 			Input.SetMouse(to, false);
 			break;
-		case "accel": Input.acceleration = new Vector3(float.Parse(args[0]), float.Parse(args[1]), float.Parse(args[2])); break;
+		case "accel": Input.acceleration = new Vector3(Number(args[0]), Number(args[1]), Number(args[2])); break;
 		case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); break;
 		case "type":
 			InputField field = Active<InputField>().LastOrDefault();
 			if (field != null) field.text = arg;
 			else output("no active input field");
 			break;
-		case "wait": Frames((int)Math.Round(float.Parse(arg) * 30)); return;
+		case "wait": Frames((int)Math.Round(Number(arg) * 30)); return;
 		case "show": Show(arg); return;
 		case "pause": PlayerLoop.Broadcast("OnApplicationPause", true); break;
 		case "resume": PlayerLoop.Broadcast("OnApplicationPause", false); break;

@@ -58,6 +58,7 @@ public class AquariumFish : MonoBehaviour {
 			aquariumObj = other.transform;
 			ChangeDirection();
 			isOutOfBounds = true;
+			InvokeRepeating("SetPosIfGoesOutOfBounds", damping, damping);
 		}
 	}
 	

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -38,9 +39,8 @@ public class BuyCoins : MonoBehaviour
             // with the matching pack product below.
             if (node.Attributes.GetNamedItem("store").Value == "ANDROID")
             {
-                // Convert.ToSingle uses the current culture, so a decimal comma locale reads
-                // "0.99" differently.
-                cost = Convert.ToSingle(node.Attributes.GetNamedItem("Cost").Value);
+                // The catalog writes "0.99" with a decimal point, whatever the device's culture.
+                cost = Convert.ToSingle(node.Attributes.GetNamedItem("Cost").Value, CultureInfo.InvariantCulture);
                 coinValue = int.Parse(node.Attributes.GetNamedItem("CoinsValue").Value);
                 descriptionText = node.Attributes.GetNamedItem("DescText").Value;
                 // Adds to a shared list on every Start without clearing it; the loop below walks

@@ -78,7 +78,8 @@ public class CameraController : TouchLogic
     /// <summary>
     /// This event is fired as soon as a touch input is recognized
     /// as soon as swipe move the camera by the swipe force.
-    /// rotate the camera according to deltaPosition.x, scaled by the screen width.
+    /// rotate the camera according to deltaPosition.x, scaled by the screen width: a swipe across
+    /// the whole screen turns it by rotateSpeed degrees.
     /// And lastly apply the rotation limit.
     /// </summary>
     void OnTouchMovedAnywhere()
@@ -96,7 +97,7 @@ public class CameraController : TouchLogic
             return;
         }
        // Dividing by Screen.width makes the same swipe turn the camera equally on any resolution.
-       yaw = Input.GetTouch(0).deltaPosition.x / Screen.width * rotateSpeed * Time.deltaTime;
+       yaw = Input.GetTouch(0).deltaPosition.x / Screen.width * rotateSpeed;
        yawCumulative = transform.eulerAngles.y + yaw;
        // eulerAngles.y lies in 0..360, so this keeps the yaw strictly within 20 degrees of 180.
        // For example, 195 plus 6 gives 201, and that step is dropped.
@@ -122,13 +123,14 @@ public class CameraController : TouchLogic
     // Look away from where we are not fishing
     void ResetYawLimits()
     {
-        if (yawCumulative >= yawMaxLimit)
+        // The band is centred on 180, as in OnTouchMovedAnywhere.
+        if (yawCumulative >= 180 + yawMaxLimit)
         {
-            yawCumulative = yawMaxLimit;
+            yawCumulative = 180 + yawMaxLimit;
         }
-        else if (yawCumulative <= -yawMaxLimit)
+        else if (yawCumulative <= 180 - yawMaxLimit)
         {
-            yawCumulative = -yawMaxLimit;
+            yawCumulative = 180 - yawMaxLimit;
         }
     }
 }

@@ -31,9 +31,9 @@ public class CameraTranslate : MonoBehaviour
         }
         if (Server.instance.isPromoCodePanelVisible)
             return;
-        // z is read back from the camera every frame. x and y come from cameraPos, which persists
-        // between frames.
-        cameraPos.z = Camera.main.transform.position.z;
+        // Read back from the camera every frame, so a scripted move or a screen's own placement
+        // is where a drag goes on from.
+        cameraPos = Camera.main.transform.position;
         if (ScreenManager.GetInstance().currentScreen == ScreenManager.UIScreens.HOME_SCAPE)
         {
             // Drags are applied only once the scripted SimpleMovement has reached its target, so

@@ -102,14 +102,13 @@ public class CustomButton
 		_initialBtnStyle = new GUIStyle (_btnStyle);
 		_btnModel = modeltype;
 		_slidemode = sm;
+		//store the original button rect, the button's place on the layout
+		_initialButtonRect	=	_buttonRect;
 		if(modeltype == ButtonType.SLIDE_MODEL)
 		{
-			// Slide setup moves the rect to the slide source. This runs before the rect is stored,
-			// so the stored rect holds the source position, not the destination.
+			// Slide setup moves the rect to the slide source, after the layout rect is stored.
 			setslideparams();
 		}
-		//store the original button rect
-		_initialButtonRect	=	_buttonRect;
 	}
 
 	public void Init(Rect buttonRect, string label, ButtonType modeltype = ButtonType.FIXED_MODEL, SlideMode sm = SlideMode.SLIDE_IN_FROM_LEFT)
@@ -125,12 +124,12 @@ public class CustomButton
 		_btnStyle = null;
 		_btnModel = modeltype;
 		_slidemode = sm;
+		//store the original button rect
+		_initialButtonRect	=	_buttonRect;
 		if(modeltype == ButtonType.SLIDE_MODEL)
 		{
 			setslideparams();
 		}
-		//store the original button rect
-		_initialButtonRect	=	_buttonRect;
 	}
 
 
@@ -148,6 +147,7 @@ public class CustomButton
 	public void UpdateButtonStyle(GUIStyle newStyle)
 	{
 		_btnStyle = newStyle;
+		_initialBtnStyle = new GUIStyle (_btnStyle);
 	}
 
 	public void updateButton()
@@ -296,14 +296,14 @@ public class CustomButton
 	
 	public void IsHoverTextureVisible(bool isVisible)
 	{
-		if(isVisible)
+		// Showing takes a fresh copy of the saved style, so hiding never writes into the saved one;
+		// with no style yet there is nothing to show or hide.
+		if(isVisible && _initialBtnStyle != null)
 		{
-			_btnStyle = _initialBtnStyle;
+			_btnStyle = new GUIStyle (_initialBtnStyle);
 		}
-		else
+		else if(!isVisible && _btnStyle != null)
 		{
-			// This writes into the current style; if that is the copy taken in Init, the hover
-			// background saved there is lost as well.
 			_btnStyle.hover.background = _btnStyle.normal.background;
 		}
 	}
@@ -324,7 +324,7 @@ public class CustomButton
 		isActive = isactive;
 		if (isActive == false)
 		{
-			// Turning zoom off puts back the stored rect, which also resets any slide position.
+			// Turning zoom off puts back the stored rect, the button's place on the layout.
 			_buttonRect = _initialButtonRect;
 		}
 	}

@@ -47,11 +47,13 @@ public class CustomImage
 		_drawArea.x = 0;
 		_drawArea.y = 0;
 
-		if (isAccordingToAspectRatio)
+		// A failed load is logged and leaves the size at zero.
+		if (!_actualTexture) {
+			Debug.Log ("Failed to load texture");
+		}
+		else if (isAccordingToAspectRatio)
 		{
 			var  mult = CalculateCommonMultiplier();
-			// The texture is dereferenced before the null check below, so a failed load throws
-			// here and the log message is not reached.
 			_drawArea.width = _actualTexture.width * mult;
 			_drawArea.height = _actualTexture.height * mult;
 		} 
@@ -61,10 +63,6 @@ public class CustomImage
 			_drawArea.height = Screen.height * (_actualTexture.height / ORIGINAL_HEIGHT);
 		}
 		
-
-		if (!_actualTexture) {
-			Debug.Log ("Failed to load texture");
-		}
 
 
 		originalRect = _drawArea;
@@ -79,7 +77,10 @@ public class CustomImage
 		_drawArea.x = 0;
 		_drawArea.y = 0;
 
-		if (isAccordingToAspectRatio)
+		if (!_actualTexture) {
+			Debug.Log ("Failed to load texture");
+		}
+		else if (isAccordingToAspectRatio)
 		{
 			var  mult = CalculateCommonMultiplier();
 			_drawArea.width = _actualTexture.width * mult;
@@ -91,10 +92,6 @@ public class CustomImage
 			_drawArea.height = Screen.height * (_actualTexture.height / ORIGINAL_HEIGHT);
 		}
 
-
-		if (!_actualTexture) {
-			Debug.Log ("Failed to load texture");
-		}
 
 
 		originalRect = _drawArea;
@@ -142,7 +139,10 @@ public class CustomImage
         _drawArea.x = Screen.width * (x / ORIGINAL_WIDTH);
         _drawArea.y = Screen.height * (y / ORIGINAL_HEIGHT);
 
-		if (isAccordingToAspectRatio)
+		if (_actualTexture == null) {
+			Debug.Log ("Failed to load texture");
+		}
+		else if (isAccordingToAspectRatio)
 		{
 			var  mult = CalculateCommonMultiplier();
 			_drawArea.width = _actualTexture.width * mult;
@@ -157,9 +157,6 @@ public class CustomImage
 
 
 		_angle = 0;
-		if (_actualTexture == null) {
-			Debug.Log ("Failed to load texture");
-		}
 
 		// Only x and y stay in layout units here. Width and height are the already scaled screen
 		// sizes.
@@ -238,14 +235,13 @@ public class CustomImage
 			// The GUI matrix is saved before the pivot rotation and restored after, so the
 			// rotation does not affect later GUI calls.
 			Matrix4x4 matrix = GUI.matrix;
-			// The pivot is recomputed each frame from the current draw area, so it follows
-			// SetPosition and SetSize. A pivot set by SetRotate alone is stored but not applied
-			// here.
+			// A centre pivot is recomputed each frame from the current draw area, so it follows
+			// SetPosition and SetSize; otherwise the pivot is the one SetRotate gave.
 			if (_rotateAroundCenter) {
 				_rotationPoint.x = _drawArea.x + _drawArea.width / 2;
 				_rotationPoint.y = _drawArea.y + _drawArea.height / 2;
-				GUIUtility.RotateAroundPivot (_angle, _rotationPoint);
 			}
+			GUIUtility.RotateAroundPivot (_angle, _rotationPoint);
 			try{
 
 				if (_isColored) {

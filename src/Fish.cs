@@ -146,6 +146,7 @@ public class Fish : MonoBehaviour
     // Initializes the fish characteristics
     public void SetWeight(float weight, XMLDetails.FishType type)
     {
+        this.weight = weight;
         fishType = type;
         float avgWt = XMLDetails.GetInstance().fishes[(int)fishType].averageWeight;
         float trophyWt = XMLDetails.GetInstance().fishes[(int)fishType].trophyWeight;
@@ -438,9 +439,8 @@ public class Fish : MonoBehaviour
 
             transform.rotation = Quaternion.Lerp(startRotation, rotationTowardsBait, val);
 
-            // The turn completes when val reaches 0.3, about 0.09 s, and then snaps to the bait
-            // heading.
-            if (val >= baitAttractdamping)
+            // The turn completes when val reaches 1, after 0.3 s, at the bait heading.
+            if (val >= 1.0f)
             {
                 isTowardsBait = false;
                 direction = Vector3.forward;
@@ -473,6 +473,7 @@ public class Fish : MonoBehaviour
         if(GetComponent<Renderer>().isVisible)
         {
             isShown = true;
+            CancelInvoke("FishOutOfCamera");
         }
 
         if(FishManager.GetInstance().hookedFish != gameObject && !GetComponent<Renderer>().isVisible && isShown)

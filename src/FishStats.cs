@@ -97,12 +97,13 @@ public class FishStats : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Truncates toward zero in double precision, for example 2.379 with 2 digits gives 2.37.
+	/// Truncates toward zero at the float's decimal value, for example 2.379 with 2 digits gives
+	/// 2.37 and 2.35 stays 2.35.
 	/// </summary>
 	public float Truncate(float value, int digits)
 	{
-		double factor = Math.Pow(10.0, (double)digits);
-		double result = Math.Truncate(factor * (double)value) / factor;
+		decimal factor = (decimal)Math.Pow(10.0, (double)digits);
+		double result = (double)(Math.Truncate(factor * (decimal)value) / factor);
 		return (float)result;
 	}
 

@@ -248,12 +248,12 @@ public class GameFriends : MonoBehaviour{
 
 	/// <summary>
 	/// Level is the index of the first entry whose totalXpReq exceeds xp; with entries 100, 250, an
-	/// xp of 120 gives level 1. An xp at or above every entry's requirement leaves the level at 0.
+	/// xp of 120 gives level 1. An xp at or above every entry's requirement gives the last level.
 	/// </summary>
 	private int GetLevelNum(int xp)
 	{
 		int no = 0;
-		int levelNo = 0;
+		int levelNo = XMLDetails.GetInstance().levelUpDetails.Count - 1;
 		for (no = 0; no < XMLDetails.GetInstance().levelUpDetails.Count; no++) {
 			if (xp < XMLDetails.GetInstance ().levelUpDetails [no].totalXpReq) {
 				levelNo = no;

@@ -126,7 +126,7 @@ public class GameManager : MonoBehaviour {
 			
 			isAppPaused = true;
 			
-			PlayerPrefs.SetString("lastSessionEndTime", DateTime.Now.ToString());
+			PlayerPrefs.SetString("lastSessionEndTime", DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
 			// Each missing energy point takes 120 seconds to refill, matching
 			// energyReplenishDuration. For example, with max 10 and current 4 the wait is 6 * 120
@@ -485,7 +485,12 @@ public class GameManager : MonoBehaviour {
 			int height = Screen.height;
 			
 			// A new RGB24 texture with no alpha is made for every shot, sized to the current
-			// screen.
+			// screen; the previous shot's texture and sprite go first.
+			if (screenshotTexture != null)
+			{
+				Destroy(screenshotTexture);
+				Destroy(screenshotPanel.FindChild("Image").GetComponent<Image>().sprite);
+			}
 			screenshotTexture = new Texture2D(width, height, TextureFormat.RGB24, false);
 			screenshotTexture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 			screenshotTexture.Apply();
@@ -1001,7 +1006,7 @@ public class GameManager : MonoBehaviour {
 	
 	public void LoadRod()
 	{
-		GlobalVariables.GetInstance().customizableRod.GetComponent<Renderer>().material.mainTexture = (Texture)Resources.Load("Textures/Rods/Textures" + UserDetails.GetInstance().selectedBait);
+		GlobalVariables.GetInstance().customizableRod.GetComponent<Renderer>().material.mainTexture = (Texture)Resources.Load("Textures/Rods/Textures" + UserDetails.GetInstance().selectedRod);
 	}
 	
 	public GameState GetGameState()

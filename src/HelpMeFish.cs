@@ -561,6 +561,7 @@ public class HelpMeFish : MonoBehaviour
 				ftoggle.interactable = true;
 				fish.transform.FindChild("Background/FishImage").GetComponent<Image>().color = new Color(1.0f,1.0f,1.0f,1.0f);
 				fish.transform.FindChild("Label").GetComponent<Text>().color = new Color(1.0f,1.0f,1.0f,1.0f);
+				fish.transform.FindChild("Label").GetComponent<Outline>().enabled = true;
 				fish.transform.FindChild("UnlockLevel").gameObject.SetActive(false);
 			}
 		}

@@ -424,12 +424,12 @@ public class HomeScapeUI : MonoBehaviour
 		case "mount_fishes_btn":
 		case "trophies_btn":
 		case "antique_lures_btn":
+			GameManager.clickedButton = string.Empty;
 			// Mount buttons do nothing while a popup is showing.
 			if (GameManager.GetInstance().IsPopupVisible())
 				return;
 				
 			ScreenManager.GetInstance().SetUIScreen(ScreenManager.UIScreens.MOUNT_UI, false);
-			GameManager.clickedButton = string.Empty;
 			isButtonVisible = true;
 			break;
 
@@ -597,6 +597,9 @@ public class HomeScapeUI : MonoBehaviour
 						GameObject mountRod = Resources.Load ("Prefabs/Rods/Basic Conventional Combo") as GameObject;
 						mountRodIN = (GameObject)(Instantiate (mountRod));
 					}
+					// A rod that matches none of the four has no prefab and is not shown.
+					if (mountRodIN == null)
+						continue;
 					mountRodIN.transform.parent = t.FindChild ("Items/Rods_" + (rl + 1));
 					mountRodIN.transform.localPosition = Vector3.zero;
 					mountedRodsList.Add (mountRodIN);
@@ -643,7 +646,7 @@ public class HomeScapeUI : MonoBehaviour
 	/// </summary>
 	IEnumerator SendPromoCode()
 	{
-		WWW promoCode = new WWW(Server.urlPrelink + "promoCodeReward.php?akey=" + UserDetails.GetInstance().userKey + "&plf=" + UserDetails.GetInstance().platform + "&code=" + enteredPromoCode);
+		WWW promoCode = new WWW(Server.urlPrelink + "promoCodeReward.php?akey=" + UserDetails.GetInstance().userKey + "&plf=" + UserDetails.GetInstance().platform + "&code=" + WWW.EscapeURL(enteredPromoCode));
 		yield return promoCode;
 		if (promoCode.error == null || promoCode.error == string.Empty)
 		{

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// The store's inventory tab: one row for each owned item of a category, with its count. Tapping
@@ -216,13 +217,13 @@ public class InventoryUI : MonoBehaviour
 			}
 			int count = Convert.ToInt32(fish[1]);
 			int price = Convert.ToInt32(fish[2]);
-			float weight = Convert.ToSingle(fish[3]);
+			float weight = Convert.ToSingle(fish[3], CultureInfo.InvariantCulture);
 			int salePrice = count == 1 ? price : SalePrice(fish);
 			UserDetails.GetInstance().AddCoins(salePrice);
 			UserDetails.GetInstance().invFishCount--;
 			if (count > 1)
 			{
-				remaining += fish[0] + "#" + (count - 1) + "#" + (price - salePrice) + "#" + (weight - weight / count) + ",";
+				remaining += fish[0] + "#" + (count - 1) + "#" + (price - salePrice) + "#" + (weight - weight / count).ToString(CultureInfo.InvariantCulture) + ",";
 			}
 		}
 		UserDetails.GetInstance().inventoryCaughtFishes = remaining;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 using System.Xml;
 using UnityEngine.UI;
@@ -20,8 +21,6 @@ public class Leaderboard : MonoBehaviour {
 
 	static Dictionary<string,int> LeaderboardAndRequestingServer;
 	
-	WWW s_publicData;
-	WWW s_friendsData;
 	WWW s_friendsRepData;
 	WWW s_publicRepData;
 
@@ -41,6 +40,8 @@ public class Leaderboard : MonoBehaviour {
 	string friendFbIds = string.Empty;
 
 	bool isStartCalled;
+	// The location and reputation loads running now; the loading panel stays up until none is.
+	int pendingLoads;
 
 	Transform playerRecord;
 	Transform recordList;
@@ -86,6 +87,8 @@ public class Leaderboard : MonoBehaviour {
 	}
 	void OnEnable(){
 		
+		// Loads cut short by the screen's last close never finish.
+		pendingLoads = 0;
 		SetLocationData();
 		
 		// Setting the toggle off and then on forces onValueChanged to fire with true even if it
@@ -314,8 +317,8 @@ public class Leaderboard : MonoBehaviour {
 					string rank = node.Attributes.GetNamedItem("rank").Value;
 					string userName = node.Attributes.GetNamedItem("name").Value;
 					// Weight is cut, not rounded, to two decimals, for example 3.4567 becomes
-					// 3.45. Convert.ToSingle uses the current culture to parse the value.
-					float weight = (Truncate (Convert.ToSingle (node.Attributes.GetNamedItem("biggestCatchFishWeight").Value),2));
+					// 3.45. The server writes it with a decimal point, whatever the device's culture.
+					float weight = (Truncate (Convert.ToSingle (node.Attributes.GetNamedItem("biggestCatchFishWeight").Value, CultureInfo.InvariantCulture),2));
 					string fishWt = weight.ToString ();
 					
 					string fishId = node.Attributes.GetNamedItem("fishId").Value;
@@ -364,7 +367,7 @@ public class Leaderboard : MonoBehaviour {
 				foreach(XmlNode node in nodes2){
 					string rank = node.Attributes.GetNamedItem("rank").Value;
 					string userName = node.Attributes.GetNamedItem("name").Value;
-					Single tempTotalFishWgt = Truncate (Convert.ToSingle (node.Attributes.GetNamedItem("totalfishsweight").Value),2);
+					Single tempTotalFishWgt = Truncate (Convert.ToSingle (node.Attributes.GetNamedItem("totalfishsweight").Value, CultureInfo.InvariantCulture),2);
 					string totalFishWeight = tempTotalFishWgt.ToString ();
 					
 					recordList.GetChild(childCounter).FindChild("Rank").GetComponent<Text>().text = rank;
@@ -395,16 +398,18 @@ public class Leaderboard : MonoBehaviour {
 				break;
 			
 			// Case 4 ignores details and reads the cached reputation XML for the current tab.
-			// LoadXml throws if that cache is still empty because the request failed or has not
-			// finished.
+			// While that cache is still empty, because the request failed or has not finished,
+			// the list stays blank.
 			case 4:	//Repuation Rank
 				biggestCatchList.parent.gameObject.SetActive (false);
 				playerRecord.gameObject.SetActive (true);
 				XmlDocument doc3 = new XmlDocument();
 				if(currentTab == Categories.Friends){
-					doc3.LoadXml(friendsRepDataFromServer);
+					if(friendsRepDataFromServer != string.Empty)
+						doc3.LoadXml(friendsRepDataFromServer);
 				}else{
-					doc3.LoadXml(reputationDataFromServer);
+					if(reputationDataFromServer != string.Empty)
+						doc3.LoadXml(reputationDataFromServer);
 				}
 				
 				XmlNodeList nodes3 = doc3.SelectNodes("leaderboard/player");	//Actual API for leaderboards..rank based on reputation..
@@ -481,12 +486,13 @@ public class Leaderboard : MonoBehaviour {
 	}
 
 	IEnumerator GetLocationBasedDataFromServer(int locID){
+		pendingLoads++;
 		GameManager.GetInstance().ShowLoadingPanel(true);
 		
-		s_publicData = new WWW( Server.urlPrelink + "allLeaderboards.php?" + "akey=" + UserDetails.GetInstance().userKey + "&plf="+UserDetails.GetInstance().platform + "&lid=" + locID + "&format=1&uid="+UserDetails.GetInstance().uid );
-		yield return s_publicData;
-		if (s_publicData.error == null){
-			publicDataFromServer = s_publicData.text;
+		WWW publicData = new WWW( Server.urlPrelink + "allLeaderboards.php?" + "akey=" + UserDetails.GetInstance().userKey + "&plf="+UserDetails.GetInstance().platform + "&lid=" + locID + "&format=1&uid="+UserDetails.GetInstance().uid );
+		yield return publicData;
+		if (publicData.error == null){
+			publicDataFromServer = publicData.text;
 
 			//Default selection of first time so that dafaultaly UserRankn..etc values get set 
 			if(isStartCalled){
@@ -503,7 +509,8 @@ public class Leaderboard : MonoBehaviour {
 		// The friends request starts only after the public one finishes, and the loading panel
 		// stays up until both are done.
 		yield return StartCoroutine(GetLocationBasedDataFromServerForFriends(locID));
-		GameManager.GetInstance().ShowLoadingPanel(false);
+		if(--pendingLoads == 0)
+			GameManager.GetInstance().ShowLoadingPanel(false);
 	}
 	
 	IEnumerator GetLocationBasedDataFromServerForFriends(int locID){
@@ -514,10 +521,10 @@ public class Leaderboard : MonoBehaviour {
 			yield return null;
 		} else {
 			
-			s_friendsData = new WWW( Server.urlPrelink + "allLeaderboards.php?akey=" + UserDetails.GetInstance().userKey + "&plf=" + UserDetails.GetInstance().platform + "&uid=" + UserDetails.GetInstance().uid + "&lid=" + locID + "&fbflist=" + friendFbIds+ "&format=1" );
-			yield return s_friendsData;
-			if (s_friendsData.error == null){
-				friendsDataFromServer = s_friendsData.text;
+			WWW friendsData = new WWW( Server.urlPrelink + "allLeaderboards.php?akey=" + UserDetails.GetInstance().userKey + "&plf=" + UserDetails.GetInstance().platform + "&uid=" + UserDetails.GetInstance().uid + "&lid=" + locID + "&fbflist=" + friendFbIds+ "&format=1" );
+			yield return friendsData;
+			if (friendsData.error == null){
+				friendsDataFromServer = friendsData.text;
 			} 	
 		}
 		
@@ -527,6 +534,7 @@ public class Leaderboard : MonoBehaviour {
 	}
 	
 	IEnumerator GetRepDataFromServer(){
+		pendingLoads++;
 		GameManager.GetInstance().ShowLoadingPanel(true);
 		
 		s_publicRepData =  new WWW(Server.urlPrelink + "leaderboard.php?akey=" + UserDetails.GetInstance().userKey + "&plf="+UserDetails.GetInstance().platform + "&type=rep&uid=" + UserDetails.GetInstance().uid + "&format=1" );
@@ -542,7 +550,8 @@ public class Leaderboard : MonoBehaviour {
 		if (s_friendsRepData.error == null){
 			friendsRepDataFromServer = s_friendsRepData.text;
 		}	
-		GameManager.GetInstance().ShowLoadingPanel(false);
+		if(--pendingLoads == 0)
+			GameManager.GetInstance().ShowLoadingPanel(false);
 		
 	}
 	
@@ -579,9 +588,9 @@ public class Leaderboard : MonoBehaviour {
 	public float Truncate (float value, int digits)
 	{
 		// With digits 2, mult is 100, so 12.349 becomes Math.Truncate(1234.9)/100 = 12.34.
-		// Negative values move toward zero.
-		double mult = Math.Pow (10.0, digits);
-		double result = Math.Truncate (mult * value) / mult;
+		// Negative values move toward zero. The float is taken at its decimal value.
+		decimal mult = (decimal)Math.Pow (10.0, digits);
+		double result = (double)(Math.Truncate ((decimal)value * mult) / mult);
 		return (float)result;
 	}
 	

@@ -236,9 +236,11 @@ public class MapParser : MonoBehaviour {
 	{
 		if( locationButtons )
 		{
-			// FindChild returns null when no thumbnail is named prevLocationName.
-			TextureComponent3D tempTex = locationButtons.transform.FindChild(prevLocationName).GetComponent<TextureComponent3D>();
-			tempTex.LoadOriginalTexture();
+			// FindChild returns null when no thumbnail is named prevLocationName, as after the world
+			// map or a region.
+			Transform prevThumbnail = locationButtons.transform.FindChild(prevLocationName);
+			if( prevThumbnail != null )
+				prevThumbnail.GetComponent<TextureComponent3D>().LoadOriginalTexture();
 		}
 	}
 	

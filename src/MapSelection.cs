@@ -74,8 +74,8 @@ public class MapSelection : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Escape cannot close the map during the tutorial, so the player cannot skip the first
-		// spot.
-		if (UserDetails.GetInstance().isTutorialComplete == 1 && Input.GetKeyDown(KeyCode.Escape)) {
+		// spot, nor behind a popup.
+		if (UserDetails.GetInstance().isTutorialComplete == 1 && Input.GetKeyDown(KeyCode.Escape) && !GameManager.GetInstance ().IsPopupVisible ()) {
 			CloseScreen();
 		}
 		if (GameManager.GetInstance ().IsPopupVisible ()) {
@@ -154,7 +154,6 @@ public class MapSelection : MonoBehaviour {
 	private void SetLocationFogSettings(string locName) {
 		// The previous location is kept before locationId is overwritten below.
 		GlobalVariables.GetInstance ().prevLocationId = GlobalVariables.GetInstance ().locationId;
-		SoundHandler._instance.PlayButtonSfx ();
 		switch (locName) {
 		case "Red_Hat_Creek":
 			// The ids 0 to 15 follow the order of these cases.

@@ -143,9 +143,9 @@ public class MountInventoryUI : MonoBehaviour {
 				// The label text is the only record of the button's state, so "MOUNT" and
 				// "UNMOUNT" must match the strings set when the list is built.
 				if (buttonTxt.text == "MOUNT") {
-					// Uses == rather than >=, so if the saved list already exceeds a lowered shack
-					// limit, further mounts are not blocked.
-					if(mountedBaits.Count==GlobalVariables.GetInstance().maxBaitsCount){
+					// A saved list that already exceeds a lowered shack limit blocks further mounts
+					// too.
+					if(mountedBaits.Count>=GlobalVariables.GetInstance().maxBaitsCount){
 						GameManager.GetInstance().ShowPopup("Reached max capacity to mount",true,false,false,"OK","Popup_ok","OK","Popup_ok",-1,false);
 						return;
 					}
@@ -166,7 +166,7 @@ public class MountInventoryUI : MonoBehaviour {
 			case InventoryUI.Categories.ROD:
 				Text rodButtonTxt=button.transform.GetChild(0).GetComponent<Text>();
 				if(rodButtonTxt.text=="MOUNT"){
-					if(mountedRods.Count==GlobalVariables.GetInstance().maxRodsCount){
+					if(mountedRods.Count>=GlobalVariables.GetInstance().maxRodsCount){
 						GameManager.GetInstance().ShowPopup("Reached max capacity to mount",true,false,false,"OK","Popup_ok","OK","Popup_ok",-1,false);
 						return;
 					}
@@ -185,7 +185,7 @@ public class MountInventoryUI : MonoBehaviour {
 			case InventoryUI.Categories.FISHES:
 			     Text fishButtonTxt=button.transform.GetChild(0).GetComponent<Text>();
 			     if(fishButtonTxt.text=="MOUNT"){
-					 if(mountedFishes.Count==GlobalVariables.GetInstance().maxMountFishCount){
+					 if(mountedFishes.Count>=GlobalVariables.GetInstance().maxMountFishCount){
 						 GameManager.GetInstance().ShowPopup("Reached max capacity to mount",true,false,false,"OK","Popup_ok","OK","Popup_ok",-1,false);
 						 return;
 					 }

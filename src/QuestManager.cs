@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using System.Xml;
 
 public class QuestManager : MonoBehaviour {
@@ -262,7 +263,7 @@ public class QuestManager : MonoBehaviour {
 				case 10://Send purchased gift to a friend
 						instantiatedPopup.FindChild ("Panel/DescBG/BlueBG/TargetIcon").GetComponent<Image> ().sprite =  giftTexture;
 						instantiatedPopup.FindChild ("Panel/DescBG/BlueBG/TargetIcon").GetComponent<Image> ().color = Color.white;
-						instantiatedPopup.FindChild ("Panel/DescBG/BlueBG/TargetCountBG/Text").GetComponent<Text> ().text = p_itemQuantity.ToString() + "/" + itemQuantity.ToString();
+						instantiatedPopup.FindChild ("Panel/DescBG/BlueBG/TargetCountBG/Text").GetComponent<Text> ().text = p_giftsSentCount.ToString() + "/" + giftsToBeSentCount.ToString();
 					break;
 
 				case 11://Earn x reputation points
@@ -279,8 +280,8 @@ public class QuestManager : MonoBehaviour {
 					break;
 				case 13://Catch specific fish adding up to x weight
 						instantiatedPopup.FindChild ("Panel/DescBG/BlueBG/TargetIcon").GetComponent<Image> ().sprite =  Resources.Load<Sprite>("Textures/Fishes/"+XMLDetails.GetInstance().fishes[particularSubCategoryId].name);
-						instantiatedPopup.FindChild ("Panel/DescBG/BlueBG/TargetIcon").GetComponent<Image> ().color = Color.black;
-						instantiatedPopup.FindChild ("Panel/DescBG/BlueBG/TargetIcon/QuestionMark").gameObject.SetActive(true);
+						instantiatedPopup.FindChild ("Panel/DescBG/BlueBG/TargetIcon").GetComponent<Image> ().color = Color.white;
+						instantiatedPopup.FindChild ("Panel/DescBG/BlueBG/TargetIcon/QuestionMark").gameObject.SetActive(false);
 						instantiatedPopup.FindChild ("Panel/DescBG/BlueBG/TargetCountBG/Text").GetComponent<Text> ().text = p_cumulativeWeight.ToString() + "/" + cumulativeWeight.ToString();
 					break;
 			}
@@ -327,7 +328,7 @@ public class QuestManager : MonoBehaviour {
 		reqCategory=int.Parse (node.Attributes.GetNamedItem ("reqCategory").Value);
 		reqParticularSubCategoryId=int.Parse (node.Attributes.GetNamedItem ("reqParticularSubCategoryId").Value);
 		itemQuantity=int.Parse (node.Attributes.GetNamedItem ("itemQuantity").Value);
-		fishWeight=Convert.ToSingle(node.Attributes.GetNamedItem ("fishWeight").Value);
+		fishWeight=Convert.ToSingle(node.Attributes.GetNamedItem ("fishWeight").Value, CultureInfo.InvariantCulture);
 		locationID=int.Parse (node.Attributes.GetNamedItem ("locationID").Value);
 		giftsToBeSentCount=int.Parse (node.Attributes.GetNamedItem ("giftsToSendCount").Value);
 		reputationToEarn=int.Parse (node.Attributes.GetNamedItem ("reputationTobeEarned").Value);
@@ -601,7 +602,8 @@ public class QuestManager : MonoBehaviour {
 
 		Button okBtn = instantiatedQuestComplete.FindChild ("Panel/Quest_OK").GetComponent<Button> ();
 
-		
+		// The popup is reused, so its earlier listener goes first.
+		okBtn.onClick.RemoveAllListeners();
 		okBtn.onClick.AddListener(() => {OnClick(okBtn.name);});
 		
 	}

@@ -617,7 +617,8 @@ public class Reeling : TouchLogic
 					
 					if (GlobalVariables.GetInstance().isUnderWaterEnabled)
 					{
-						if (!isReelTouched && baitPos.y > GlobalVariables.GetInstance().baitEndPos.y && !isHoldBtnClicked)
+						// Once a frame, on its Repaint, as OnGUI runs for several events a frame.
+						if (!isReelTouched && baitPos.y > GlobalVariables.GetInstance().baitEndPos.y && !isHoldBtnClicked && Event.current.type == EventType.Repaint)
 						{
 							// With no touch, the reel unwinds at 100 degrees per second and the
 							// bait sinks. The angle resets to 0 once below -360.
@@ -627,7 +628,7 @@ public class Reeling : TouchLogic
 								rotationAngle.z = 0;
 						}
 					}
-					else if (!isReelTouched && GlobalVariables.GetInstance().isOnWater)
+					else if (!isReelTouched && GlobalVariables.GetInstance().isOnWater && Event.current.type == EventType.Repaint)
 					{
 						rotationAngle.z = rotationAngle.z - (300 * Time.deltaTime);
 						if (rotationAngle.z < -360)
@@ -724,8 +725,9 @@ public class Reeling : TouchLogic
 	private void BackCallback()
 	{
 		// CancelInvoke with no arguments stops every pending Invoke on this component, including a
-		// scheduled fish jump.
+		// scheduled fish jump, so a new one may be scheduled.
 		CancelInvoke();
+		isInvokeCalled = false;
 		rotating = false;
 		isMoveUp = false;
 		isMoveDown = false;
@@ -840,17 +842,23 @@ public class Reeling : TouchLogic
 					if (speedX != 0.0f)
 						moveSidewards = false;
 				}
-				// Sideways drift reverses once it exceeds a fifth of the line length, so the swing
-				// narrows as the fish nears. For example, at 10 units of line the limit is 2.
-				if (Mathf.Abs(movementInX) > (lineDistance / 5.0f))
+				// Sideways drift heading outward reverses once it exceeds a fifth of the line length,
+				// so the swing narrows as the fish nears. For example, at 10 units of line the limit
+				// is 2.
+				if (Mathf.Abs(movementInX) > (lineDistance / 5.0f) && Mathf.Sign(speedX) == Mathf.Sign(movementInX))
 					speedX = speedX * -1.0f;
 
 				rodMovementScrObj.lineEndPos.x += speedX;
 				movementInX += speedX;
 				distanceMoved += speedX;
-				if ((cameraEulerAngle.y - speedX / 2f) > 5.0f)
+				// The camera turns with the drift, within 5 degrees either side; a slight negative
+				// yaw reads back as about 359.
+				if (cameraEulerAngle.y > 180.0f)
+					cameraEulerAngle.y -= 360.0f;
+				cameraEulerAngle.y -= speedX / 2f;
+				if (cameraEulerAngle.y > 5.0f)
 					cameraEulerAngle.y = 5.0f;
-				if ((cameraEulerAngle.y - speedX / 2f) < -5.0f)
+				if (cameraEulerAngle.y < -5.0f)
 					cameraEulerAngle.y = -5.0f;
 
 				Camera.main.transform.localEulerAngles = cameraEulerAngle;

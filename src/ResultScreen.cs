@@ -14,6 +14,7 @@ public class ResultScreen : MonoBehaviour {
 
 	private Text headingText;
 	private Text fishName;
+	private Color fishNameColor;
 	private	Text fishWeight;
 	private Text sellingprice;
 	private Text reputation;
@@ -35,6 +36,7 @@ public class ResultScreen : MonoBehaviour {
 		
 		headingText = (Text) transform.FindChild ("HeadingText").GetComponent<Text>();
 		fishName = (Text) transform.FindChild ("Panel/FishName").GetComponent<Text>();
+		fishNameColor = fishName.color;
 		fishWeight = (Text) transform.FindChild ("Panel/WeightBG/FishWeight").GetComponent<Text>();
 		sellingprice = (Text) transform.FindChild ("Panel/BG/KeepBG/CoinsImg/CoinsValue").GetComponent<Text>();
 		reputation = (Text) transform.FindChild ("Panel/BG/ReleaseBG/RepImg/RepValue").GetComponent<Text>();
@@ -150,6 +152,7 @@ public class ResultScreen : MonoBehaviour {
 		}
 		else
 		{
+			fishName.color = fishNameColor;
 			// The integer Random.Range excludes its maximum, so r is 0 or 1.
 			int r = Random.Range(0, 2);
 			switch (r) {

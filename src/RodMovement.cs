@@ -513,6 +513,11 @@ public class RodMovement : MonoBehaviour {
                     // test.
                     pos.y = Screen.height - pos.y;
 
+                    // Power steps once a frame, on its Repaint, as OnGUI runs for several events a
+                    // frame.
+                    if (Event.current.type != EventType.Repaint)
+                        return;
+
                     if (Input.GetMouseButton(0) && castButton.GetDrawArea().Contains(pos)) {
                         isCastButtonTouched = true;
 

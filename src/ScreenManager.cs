@@ -179,7 +179,7 @@ public class ScreenManager : MonoBehaviour
     {
         DeActivatePreviousScreen(currentScreen);
         SetUIScreen(prevScreens[prevScreens.Count - 1], true);
-        prevScreens.Remove(prevScreens[prevScreens.Count - 1]);
+        prevScreens.RemoveAt(prevScreens.Count - 1);
     }
 
     void DeActivatePreviousScreen(UIScreens screen)

@@ -39,7 +39,7 @@ public class ScrollTexture : MonoBehaviour
 			float num = 0f;
 			if (this.isWRTCamera)
 			{
-				num = (this.cam.position.x - this.cameraPrevPos.x) * Time.deltaTime * this.speed;
+				num = (this.cam.position.x - this.cameraPrevPos.x) * this.speed;
 			}
 			else
 			{

@@ -42,7 +42,7 @@ public class Server : MonoBehaviour
 	public bool promoCodeAccepted = false;
 	public bool isPromoCodePanelVisible = false;
 
-	public static string urlPrelink = "http://game-api.example/gameAPI/v2/";
+	public static string urlPrelink = "https://game-api.example/gameAPI/v2/";
 
 
 	void Awake()
@@ -118,6 +118,7 @@ public class Server : MonoBehaviour
 		}
 		else if(s_versionCheck != null && s_versionCheck.error != null && !s_versionCheckDone && GameManager.GetInstance().IsNetAvailable())
 		{
+			s_versionCheckDone = true;
 			GameManager.GetInstance().ShowPopup("Server is under maintanance. Please come back later.", true, false, true, "OK", "Version_ok", "OK", "Popup_ok", -1, false);
 		}
 		if(s_fbFriends != null && s_fbFriends.isDone && !s_fbFriendsDone && s_fbFriends.error == null)

@@ -107,14 +107,10 @@ public class SimpleMovement : MonoBehaviour
 
         if (Input.touchCount == 2)
         {
-            if(ScreenManager.GetInstance().currentScreen == ScreenManager.UIScreens.HOME_SCAPE)
+            // An unchanged second touch means the fingers have not moved, so there is no pinch this
+            // frame; the translate, rotate and scale steps still run.
+            if(ScreenManager.GetInstance().currentScreen == ScreenManager.UIScreens.HOME_SCAPE && secondTouchPos != Input.touches[1].position)
             {
-                // An unchanged second touch means the fingers have not moved, and returning here
-                // also skips the translate, rotate and scale steps for this frame.
-                if (secondTouchPos == Input.touches[1].position)
-                {
-                    return;
-                }
                 firstTouchPos = Input.touches[0].position;
                 secondTouchPos = Input.touches[1].position;
 
@@ -175,16 +171,17 @@ public class SimpleMovement : MonoBehaviour
 
         if (setTargetRotation)
         {
-            // Rotation and scale are timed with translateDuration, not rotationDuration.
-            if (timeTakenToRotate > translateDuration)
+            // Rotation is timed with rotationDuration, scale with translateDuration.
+            if (timeTakenToRotate > rotationDuration)
             {
+                timeTakenToRotate = 0;
                 setTargetRotation = false;
                 initialRotPoint = transform.localRotation;
                 return;
             }
             timeTakenToRotate += Time.deltaTime;
 
-            float normalizedValue = timeTakenToRotate / translateDuration;
+            float normalizedValue = timeTakenToRotate / rotationDuration;
             // Rotation needs a target Transform; only a vector target is not enough.
             transform.localRotation = Quaternion.Lerp(initialRotPoint, targetPoint.localRotation, normalizedValue);
         }
@@ -193,6 +190,7 @@ public class SimpleMovement : MonoBehaviour
         {
             if (timeTakenToScale > translateDuration)
             {
+                timeTakenToScale = 0;
                 setTargetScale = false;
                 initialScale = transform.localScale;
                 return;
@@ -246,6 +244,8 @@ public class SimpleMovement : MonoBehaviour
     {
         startTranslate = true;
         setTargetScale = true;
+        // A rotation that StopTranslate cut short has time on its clock.
+        setTargetRotation = timeTakenToRotate > 0;
     }
 
     /// <summary>
@@ -265,6 +265,7 @@ public class SimpleMovement : MonoBehaviour
     {
         setTargetScale = canStart;
         targetScale = scale;
+        initialScale = transform.localScale;
     }
 
     public Vector3 GetTargetPointVec()

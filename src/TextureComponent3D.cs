@@ -70,8 +70,8 @@ public class TextureComponent3D : MonoBehaviour
 	}
 	public void ChangeTemporaryTexture(string _name)
 	{
-		// Loads only for a non-empty name differing ignoring case.
-		if (base.GetComponent<Renderer>().material.mainTexture.name.ToLower() != _name.ToLower() && _name != string.Empty)
+		// Loads only for a non-empty name differing ignoring case, or into an empty slot.
+		if (_name != string.Empty && (base.GetComponent<Renderer>().material.mainTexture == null || base.GetComponent<Renderer>().material.mainTexture.name.ToLower() != _name.ToLower()))
 		{
 			base.GetComponent<Renderer>().material.mainTexture = (Texture2D)Resources.Load(_name);
 			this.tempTextureLoaded = true;
@@ -151,7 +151,7 @@ public class TextureComponent3D : MonoBehaviour
 		{
 			// Target y counts down from the top; screen y counts up, so the rect is flipped.
 			Vector3 vector = new Vector3(modifiedRect.x, (float)Screen.height - modifiedRect.y - modifiedRect.height, base.transform.localPosition.z);
-			Vector3 vector2 = new Vector3(vector.x + modifiedRect.width, vector.y + modifiedRect.height, base.transform.localScale.z);
+			Vector3 vector2 = new Vector3(vector.x + modifiedRect.width, vector.y + modifiedRect.height, base.transform.localPosition.z);
 			vector = Camera.allCameras[this.renderingCamIndex].ScreenToWorldPoint(vector);
 			vector2 = Camera.allCameras[this.renderingCamIndex].ScreenToWorldPoint(vector2);
 			base.transform.localScale = new Vector3(Mathf.Abs(vector2.x - vector.x), Mathf.Abs(vector2.y - vector.y), base.transform.localScale.z);

@@ -377,12 +377,13 @@ public class Tournament : MonoBehaviour
 				string s_AtString = element.Attributes.GetNamedItem ("startingAt").Value;
 				DateTime s_at = Convert.ToDateTime (s_AtString);
 				// Server times are taken as UTC and shown in local time. The split on a space
-				// assumes the culture's default ToString puts the date first and the time second.
+				// assumes the culture's default ToString puts the date first; the time is the
+				// culture's own, with its AM/PM designator where it has one.
 				DateTime s_utcTime = DateTime.SpecifyKind (s_at, DateTimeKind.Utc);
 				DateTime s_localTime = s_utcTime.ToLocalTime ();
 				string[] s_stringSplitted = s_localTime.ToString ().Split (new char[]{ ' ' });
 				string date = s_stringSplitted [0];
-				string atTime = s_stringSplitted [1];
+				string atTime = s_localTime.ToLongTimeString ();
 
 				string e_AtString = element.Attributes.GetNamedItem ("endingAt").Value;
 				DateTime e_at = Convert.ToDateTime (e_AtString);
@@ -390,7 +391,7 @@ public class Tournament : MonoBehaviour
 				DateTime e_localTime = e_utcTime.ToLocalTime ();
 				string[] e_stringSplitted = e_localTime.ToString ().Split (new char[]{ ' ' });
 				string dateTill = e_stringSplitted [0];
-				string tillTime = e_stringSplitted [1];
+				string tillTime = e_localTime.ToLongTimeString ();
 
 				string duration = string.Empty;
 

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
 using System;
+using System.Globalization;
 
 public class TournamentManager : MonoBehaviour
 {
@@ -259,7 +260,7 @@ public class TournamentManager : MonoBehaviour
 			{
 				string tRank = node.Attributes.GetNamedItem("rank").Value;
 				string tName = node.Attributes.GetNamedItem("name").Value;
-				float tScore = Convert.ToSingle( node.Attributes.GetNamedItem("score").Value );
+				float tScore = Convert.ToSingle( node.Attributes.GetNamedItem("score").Value, CultureInfo.InvariantCulture );
                 float temp = UserDetails.GetInstance().Truncate(tScore, 2);
 				string tStats = temp.ToString();
                 if (resultPopup != null)
@@ -294,7 +295,7 @@ public class TournamentManager : MonoBehaviour
                         
                         p.FindChild("Name").GetComponent<Text>().text = "YOU";
                         p.FindChild("Rank").GetComponent<Text>().text = node.Attributes.GetNamedItem("playerRank").Value;
-                        float temp = Convert.ToSingle(node.Attributes.GetNamedItem("playerScore").Value);
+                        float temp = Convert.ToSingle(node.Attributes.GetNamedItem("playerScore").Value, CultureInfo.InvariantCulture);
                         p.FindChild("Stats").GetComponent<Text>().text = UserDetails.GetInstance().Truncate(temp, 2).ToString();
                         p.gameObject.SetActive(true);
                     }
@@ -318,12 +319,12 @@ public class TournamentManager : MonoBehaviour
 				t_time = 0;
 				ss -= 1;
 			}
-			if( ss < 1 && mm > 0 )
+			if( ss < 0 && ( mm > 0 || hh > 0 ) )
 			{
 				ss = 59;
 				mm -= 1;
 			}
-			if( mm < 1 && hh > 0 )
+			if( mm < 0 && hh > 0 )
 			{
 				mm = 59;
 				hh -= 1;
@@ -375,15 +376,15 @@ public class TournamentManager : MonoBehaviour
 		{
 			s_fishData = new WWW ( Server.urlPrelink + "submitFishStats.php?akey=" + UserDetails.GetInstance().userKey + "&plf=" + UserDetails.GetInstance().platform + "&uid=" + UserDetails.GetInstance().uid + 
 	                            "&coins=" + UserDetails.GetInstance().coins.ToString() + "&energy=" + UserDetails.GetInstance().playerEnergy.ToString() + "&rep=" + UserDetails.GetInstance().reputation.ToString() + "&xp=" + UserDetails.GetInstance().xp.ToString() +
-	                            "&lid=" + GlobalVariables.GetInstance().locationId + "&fishId=" + FishManager.GetInstance().caughtFishId.ToString() +"&tFishId="+tfishId+ "&fishCount=1&fishWeight=" + FishManager.GetInstance().caughtFishWeight +
-	                            "&heaviestFish=" + XMLDetails.GetInstance().fishes[FishManager.GetInstance().caughtFishId].maxWeightCaught+ "&ttype=" + tournamentType + "&tid=" + tournamentId);
+	                            "&lid=" + GlobalVariables.GetInstance().locationId + "&fishId=" + FishManager.GetInstance().caughtFishId.ToString() +"&tFishId="+tfishId+ "&fishCount=1&fishWeight=" + FishManager.GetInstance().caughtFishWeight.ToString(CultureInfo.InvariantCulture) +
+	                            "&heaviestFish=" + XMLDetails.GetInstance().fishes[FishManager.GetInstance().caughtFishId].maxWeightCaught.ToString(CultureInfo.InvariantCulture)+ "&ttype=" + tournamentType + "&tid=" + tournamentId);
 		}
 		else
 		{ 
 			s_fishData = new WWW ( Server.urlPrelink + "submitFishStats.php?akey=" + UserDetails.GetInstance().userKey + "&plf=" + UserDetails.GetInstance().platform + "&uid=" + UserDetails.GetInstance().uid + 
 	                            "&coins=" + UserDetails.GetInstance().coins.ToString() + "&energy=" + UserDetails.GetInstance().playerEnergy.ToString() + "&rep=" + UserDetails.GetInstance().reputation.ToString() + "&xp=" + UserDetails.GetInstance().xp.ToString() +
-	                            "&lid=" + GlobalVariables.GetInstance().locationId + "&fishId=" + FishManager.GetInstance().caughtFishId.ToString() + "&fishCount=1&fishWeight=" + FishManager.GetInstance().caughtFishWeight +
-	                            "&heaviestFish=" + XMLDetails.GetInstance().fishes[FishManager.GetInstance().caughtFishId].maxWeightCaught);
+	                            "&lid=" + GlobalVariables.GetInstance().locationId + "&fishId=" + FishManager.GetInstance().caughtFishId.ToString() + "&fishCount=1&fishWeight=" + FishManager.GetInstance().caughtFishWeight.ToString(CultureInfo.InvariantCulture) +
+	                            "&heaviestFish=" + XMLDetails.GetInstance().fishes[FishManager.GetInstance().caughtFishId].maxWeightCaught.ToString(CultureInfo.InvariantCulture));
 		}
 	} 
 

@@ -198,12 +198,11 @@ public class Tutorial : MonoBehaviour
 
 		if(isArrowNeedToDisplay)
 		{
-			// sineAngle is in radians for Mathf.Sin, so resetting at 360 is not a whole cycle and
-			// the arrow can jump a little at the wrap.
+			// sineAngle is in radians for Mathf.Sin, so it wraps after a whole cycle of 2 pi.
 			sineAngle += 10f * Time.deltaTime;
 
-			if(sineAngle > 360)
-				sineAngle = 0;
+			if(sineAngle > 2 * Mathf.PI)
+				sineAngle -= 2 * Mathf.PI;
 
 			float dist = Mathf.Sin (sineAngle);
 			// Bob is arrowPosY ± arrowMoveDist; with the defaults of 10 the arrow moves between y
@@ -507,12 +506,12 @@ public class Tutorial : MonoBehaviour
     /// </summary>
     public void DisplayTutorialOfIndex(int index)
     {
-        currentTutorialIndex = index;
-
         if (index == 15 && isDisplayedOnce)
         {
             return;
         }
+
+        currentTutorialIndex = index;
 
         DisplayTutorial();
     }

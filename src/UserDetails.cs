@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -284,7 +285,7 @@ public class UserDetails
             if (fishArr.Length > 1 && i < fishArr.Length && fishArr[i] != null && fishArr[i] != string.Empty)
             {
                 // Example: "3.4567" is stored as 3.45.
-                XMLDetails.GetInstance().fishes[i].maxWeightCaught = Truncate(Convert.ToSingle(fishArr[i]), 2);
+                XMLDetails.GetInstance().fishes[i].maxWeightCaught = Truncate(Convert.ToSingle(fishArr[i], CultureInfo.InvariantCulture), 2);
             }
             else
             {
@@ -301,7 +302,7 @@ public class UserDetails
         {
             if (fishArr.Length > 1 && i < fishArr.Length && fishArr[i] != null && fishArr[i] != string.Empty)
             {
-                XMLDetails.GetInstance().fishes[i].totalWeightCaught = Truncate(Convert.ToSingle(fishArr[i]), 2);
+                XMLDetails.GetInstance().fishes[i].totalWeightCaught = Truncate(Convert.ToSingle(fishArr[i], CultureInfo.InvariantCulture), 2);
             }
             else
             {
@@ -379,7 +380,7 @@ public class UserDetails
 
     /// <summary>
     /// Drops only the first entry equal to id and skips empty ones, so "0,2,5,2," with id 2 gives
-    /// "0,5,2,"; id 0 is never removed. Each entry must parse as a 16-bit integer.
+    /// "0,5,2,"; id 0 is never removed. Each non-empty entry must parse as a 16-bit integer.
     /// </summary>
     public string RemoveItem(int id, string[] stringArr)
     {
@@ -389,7 +390,7 @@ public class UserDetails
 
         for (int i = 0; i < stringArr.Length; i++)
         {
-            if (id != 0 && Convert.ToInt16(stringArr[i]) == id && !isRemoved)
+            if (id != 0 && stringArr[i] != string.Empty && Convert.ToInt16(stringArr[i]) == id && !isRemoved)
             {
                 isRemoved = true;
             }
@@ -422,7 +423,7 @@ public class UserDetails
                 isFishNumExist = true;
                 fishSubArr[1] = (Convert.ToInt32(fishSubArr[1]) + 1).ToString();
                 fishSubArr[2] = (Convert.ToInt32(fishSubArr[2]) + sellingPrice).ToString();
-                fishSubArr[3] = (Convert.ToSingle(fishSubArr[3]) + FishManager.GetInstance().caughtFishWeight).ToString();
+                fishSubArr[3] = (Convert.ToSingle(fishSubArr[3], CultureInfo.InvariantCulture) + FishManager.GetInstance().caughtFishWeight).ToString(CultureInfo.InvariantCulture);
                 fishArr[i] = fishSubArr[0] + "#" + fishSubArr[1] + "#" + fishSubArr[2] + "#" + fishSubArr[3];
                 break;
             }
@@ -438,7 +439,7 @@ public class UserDetails
         }
         else
         {
-            string fishStr = fishNum + "#" + "1#"+ sellingPrice + "#" + FishManager.GetInstance().caughtFishWeight;
+            string fishStr = fishNum + "#" + "1#"+ sellingPrice + "#" + FishManager.GetInstance().caughtFishWeight.ToString(CultureInfo.InvariantCulture);
             inventoryCaughtFishes += fishStr + ",";
         }
     }
@@ -475,7 +476,7 @@ public class UserDetails
     /// </summary>
     public void SaveLocalData()
     {
-        lastSessionEndTime=System.DateTime.Now.ToString();
+        lastSessionEndTime=System.DateTime.Now.ToString(CultureInfo.InvariantCulture);
         PlayerPrefs.SetString("lastSessionEndTime",lastSessionEndTime);
         PlayerPrefs.SetString("fbAccessToken", fbAccessToken);
 
@@ -488,13 +489,13 @@ public class UserDetails
         maxWeightOfCaughtFish = string.Empty;
         for (int i = 0; i < XMLDetails.GetInstance().fishes.Count; i++)
         {
-            maxWeightOfCaughtFish += Truncate(XMLDetails.GetInstance().fishes[i].maxWeightCaught, 2) + ",";
+            maxWeightOfCaughtFish += Truncate(XMLDetails.GetInstance().fishes[i].maxWeightCaught, 2).ToString(CultureInfo.InvariantCulture) + ",";
         }
 
         totalWeightOfCaughtFish = string.Empty;
         for (int i = 0; i < XMLDetails.GetInstance().fishes.Count; i++)
         {
-            totalWeightOfCaughtFish += Truncate(XMLDetails.GetInstance().fishes[i].totalWeightCaught, 2) + ",";
+            totalWeightOfCaughtFish += Truncate(XMLDetails.GetInstance().fishes[i].totalWeightCaught, 2).ToString(CultureInfo.InvariantCulture) + ",";
         }
 
         totalFishCountForRods = string.Empty;
@@ -535,20 +536,20 @@ public class UserDetails
 
     /// <summary>
     /// Cuts toward zero, without rounding: Truncate(2.789, 2) = 278.9 cut to 278, divided by 100 =
-    /// 2.78.
+    /// 2.78. The float is taken at its decimal value, so 2.35f stays 2.35.
     /// </summary>
     public float Truncate(float value, int digits)  
 	{  
-		double mult = Math.Pow(10.0, digits);
-		double result = Math.Truncate(mult * value) / mult;
+		decimal mult = (decimal)Math.Pow(10.0, digits);
+		double result = (double)(Math.Truncate((decimal)value * mult) / mult);
 		return (float)result;
 	}
 
     public void CheckForLevelUp()
     {
 		// levelNo indexes levelUpDetails directly, so the table needs an entry at the current
-		// level.
-		if (xp >= XMLDetails.GetInstance().levelUpDetails[levelNo].totalXpReq)
+		// level. The last level has none above it to reach.
+		if (levelNo < XMLDetails.GetInstance().levelUpDetails.Count - 1 && xp >= XMLDetails.GetInstance().levelUpDetails[levelNo].totalXpReq)
         {
 			IncrementLevel();
 			GameManager.GetInstance().SetGameState(GameManager.GameState.LEVEL_UP);
@@ -604,12 +605,12 @@ public class UserDetails
     }
 
 	/// <summary>
-	/// Parses DateTime.Now text as month/day/year hour:min:sec; a culture with another date format
-	/// or no space splits wrongly.
+	/// Parses DateTime.Now text as month/day/year hour:min:sec, 24-hour, as the invariant culture
+	/// writes it and as the session end time is saved.
 	/// </summary>
 	public void ReplenishEnergyBasedOnLastSession()
 	{
-		string serverCurrTimeStr = DateTime.Now.ToString ();
+		string serverCurrTimeStr = DateTime.Now.ToString (CultureInfo.InvariantCulture);
 		
 		string[] serverCurrDateTimeArr = serverCurrTimeStr.Split (' ');
 		string[] serverCurrDateArr = serverCurrDateTimeArr [0].Split ('/');

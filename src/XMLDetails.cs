@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -188,7 +189,7 @@ public class XMLDetails
 			fish.baitsAttractionRate = new List<float>();
 			foreach (string rate in Text(node, "BaitsAttractionRate").TrimEnd(',').Split(','))
 			{
-				fish.baitsAttractionRate.Add(Convert.ToSingle(rate));
+				fish.baitsAttractionRate.Add(Convert.ToSingle(rate, CultureInfo.InvariantCulture));
 			}
 			fish.averageWeight = Float(node, "AverageWeight");
 			fish.trophyWeight = Float(node, "TrophyWeight");
@@ -253,7 +254,7 @@ public class XMLDetails
 
 	private float Float(XmlNode node, string attribute)
 	{
-		return Convert.ToSingle(Text(node, attribute));
+		return Convert.ToSingle(Text(node, attribute), CultureInfo.InvariantCulture);
 	}
 
 	private List<int> IntList(string value)

@@ -16,13 +16,18 @@ public class LaunchTests
 			Assert.Contains("Text: 10/10", game.Show("Canvas/HomeScapeUI"));
 			game.NoExceptions();
 
+			// The pelican flies at the scale it starts with.
+			Assert.Equal(UnityEngine.Vector3.one, UnityEngine.GameObject.Find("Pelican").transform.localScale);
+
 			UserDetails.GetInstance().coins = 1234;
+			XMLDetails.GetInstance().fishes[2].maxWeightCaught = 2.35f;
 			UserDetails.GetInstance().SaveLocalData();
 			game.Run("wait 1");
 
 			game.Launch();
 			Assert.Equal("1", UserDetails.GetInstance().uid);
 			Assert.Equal(1234, UserDetails.GetInstance().coins);
+			Assert.Equal(2.35f, XMLDetails.GetInstance().fishes[2].maxWeightCaught);
 			game.NoExceptions();
 		}
 	}
@@ -59,6 +64,9 @@ public class LaunchPopupTests
 			game.server.Dispose();
 			game.Launch();
 			Assert.Contains("Text: Server is under maintanance. Please come back later.", game.Show());
+			UnityEngine.GameObject popup = UnityEngine.GameObject.Find("DefaultPopup(Clone)");
+			game.Run("wait 0.5");
+			Assert.Same(popup, UnityEngine.GameObject.Find("DefaultPopup(Clone)"));
 			Assert.NotEqual(GameManager.GameState.HOME_SCAPE, GameManager.GetInstance().GetGameState());
 			game.Run("click Version_ok");
 			Assert.True(game.host.Quit);

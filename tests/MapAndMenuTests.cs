@@ -88,7 +88,7 @@ public class MapAndMenuTests
 		using (Game game = new Game())
 		{
 			game.Player().Run("wait 1");
-			Vector3 start = Camera.main.transform.position;
+			Vector3 start = Camera.main.transform.position, home = start;
 			game.Run("drag 300 300 500 500 1", "wait 1");
 			Vector3 moved = Camera.main.transform.position;
 			Assert.InRange(moved.x - start.x, 0.5f, 5f);
@@ -102,6 +102,8 @@ public class MapAndMenuTests
 			Assert.InRange(Camera.main.transform.position.x, -487.2f, start.x - 0.5f);
 			game.Run("click Region_close", "wait 1");
 			Assert.Equal(ScreenManager.UIScreens.HOME_SCAPE, ScreenManager.GetInstance().currentScreen);
+			// Back at the hut's view, not where the aquarium's drag left off.
+			Assert.Equal(home, Camera.main.transform.position);
 			start = Camera.main.transform.position;
 			game.Run("drag 300 300 500 500 1", "wait 1");
 			Assert.InRange(Camera.main.transform.position.x - start.x, 0.5f, 5f);
@@ -109,8 +111,8 @@ public class MapAndMenuTests
 			game.GoFishing();
 			CameraController view = Camera.main.GetComponent<CameraController>();
 			game.Run("drag 200 500 600 500 1");
-			// 400 pixels of a 768 wide screen, at the turn speed of 3 a second, over the drag's second.
-			Assert.Equal(180 + 400f / 768 * 3 / 30, Camera.main.transform.eulerAngles.y, 0.01f);
+			// 400 pixels of a 768 wide screen, at the turn speed of 3 degrees a screen width.
+			Assert.Equal(180 + 400f / 768 * 3, Camera.main.transform.eulerAngles.y, 0.01f);
 			float turned = view.camRotationBeforeCasting.y;
 			game.Cast().Run("drag 200 500 600 500 1");
 			Assert.Equal(turned, view.camRotationBeforeCasting.y);

@@ -102,6 +102,14 @@ public class ResultTests
 			Assert.Contains("Text: Rainbow Trout", game.Show("Canvas/LevelUp_Unlocked(Clone)"));
 			game.Run("click awesome", "wait 0.5");
 			Assert.Equal(GameManager.GameState.IN_GAME, GameManager.GetInstance().GetGameState());
+
+			// The last level has none above it to reach.
+			int last = XMLDetails.GetInstance().levelUpDetails.Count - 1;
+			UserDetails.GetInstance().levelNo = last;
+			UserDetails.GetInstance().xp = XMLDetails.GetInstance().levelUpDetails[last].totalXpReq + 1;
+			game.Catch().Run("click Release", "wait 1");
+			Assert.Equal(last, UserDetails.GetInstance().levelNo);
+			Assert.NotEqual(ScreenManager.UIScreens.LEVEL_UP, ScreenManager.GetInstance().currentScreen);
 			game.NoExceptions();
 		}
 	}

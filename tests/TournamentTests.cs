@@ -7,8 +7,14 @@ public class TournamentTests
 	{
 		using (Game game = new Game())
 		{
-			game.Player().Run("click Tournament", "wait 0.5");
+			// The device keeps a 12-hour clock.
+			game.Player();
+			System.Globalization.CultureInfo clock = new System.Globalization.CultureInfo("hi-IN");
+			System.Globalization.CultureInfo.CurrentCulture = clock;
+			game.Run("click Tournament", "wait 0.5");
 			var list = game.Show("Canvas/Tournament/ScrollRect/VerticalLayout");
+			System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+			Assert.Contains(list, l => l.StartsWith("Time: ") && (l.EndsWith(clock.DateTimeFormat.AMDesignator) || l.EndsWith(clock.DateTimeFormat.PMDesignator)));
 			Assert.Contains("Text: Shallows Weigh-In", list);
 			Assert.Contains("ObjectiveText: Most cumulative weight of fish (regardless of fish species)", list);
 			Assert.Contains("Value: 1-20", list);
@@ -77,12 +83,11 @@ public class TournamentTests
 			System.DateTime joinAt = System.DateTime.UtcNow.AddMinutes(59).AddSeconds(57);
 			game.server.now = () => joinAt;
 			game.Player().Run("click Tournament", "wait 0.5", "click 0_Join", "wait 0.5");
-			string first = game.Show("Canvas/InGame").Find(l => l.StartsWith("TournamentTimer: 00:59:0"));
+			string first = game.Show("Canvas/InGame").Find(l => l.StartsWith("TournamentTimer: 01:00:0"));
 			Assert.NotNull(first);
 			game.Run("wait 5");
 			string later = game.Show("Canvas/InGame").Find(l => l.StartsWith("TournamentTimer: "));
-			Assert.NotEqual(first, later);
-			Assert.StartsWith("TournamentTimer: 00:58:5", later);
+			Assert.StartsWith("TournamentTimer: 00:59:5", later);
 			game.NoExceptions();
 		}
 	}
